@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class InventoryEnums
+{
+    public const string ITEM_SLOTS = "itemSlots";
+}

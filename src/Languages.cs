@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Languages : MonoBehaviour
+{
+    public const string ENGLISH = "english";
+}

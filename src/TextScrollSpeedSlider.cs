@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class TextScrollSpeedSlider : MenuSlider {
+  public delegate void EventCreateSampleText();
+  public event EventCreateSampleText OnEventCreateSampleText;
+
+  override protected void SetUp() {
+    base.SetUp();
+
+    slider.value = ConfigGlobals.Instance.GetConfig("typeSpeed").f;
+  } // SetUp ()
+
+  public override void UpdateSliderValue(float value = 0f) {
+    bool differentValue = false;
+    if (ConfigGlobals.Instance.GetConfig("typeSpeed").f != slider.value) {
+      differentValue = true;
+    }
+
+    ConfigGlobals.Instance.GetConfig("typeSpeed").f = slider.value;
+
+    if (differentValue && OnEventCreateSampleText != null) {
+      OnEventCreateSampleText();
+    }
+  } // UpdateSliderValue ()
+} // TextScrollSpeedSlider
