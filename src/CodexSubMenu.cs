@@ -63,11 +63,11 @@ public class CodexSubMenu : BackSubMenu {
     }
 
     if (categoryDataPanel != null) {
-      SetFirstObject(categoryDataPanel.DetermineFirstObject());
+      firstObject = categoryDataPanel.DetermineFirstObject();
     }
 
     if (firstObject == null) {
-      SetFirstObject(backButton.gameObject);
+      firstObject = backButton.gameObject;
     }
 
     base.FindFirstElement();

@@ -28,7 +28,7 @@ public class Indicator : MonoBehaviour
         startY = boxCollider2D.size.y / 2;
 
         SpriteUtilities.SetPosition(gameObject, 0, startY);
-        SpriteUtilities.SetScale(gameObject, 0);
+        SpriteUtilities.SetScale(gameObject, 0, 0);
         SpriteUtilities.SetRotationY(gameObject, 90);
 
         spriteAnimator = gameObject.AddComponent<SpriteAnimator>();

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MainMenuHandler : Menu {
+	private void Start() {
+		CreateSubMenu("TitleSubMenu");
+	}
+}

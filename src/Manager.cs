@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class Manager : MonoBehaviour
+{
+    public delegate void EventLoadComplete(Manager manager);
+    public event EventLoadComplete OnEventLoadComplete;
+
+    [HideInInspector]
+    public bool loading;
+    [HideInInspector]
+    public bool loaded;
+
+    public virtual void Load()
+    {
+        loading = true;
+    }
+
+    public void LoadComplete(bool value = false)
+    {
+        loading = false;
+        loaded = true;
+
+        if (OnEventLoadComplete != null)
+        {
+            OnEventLoadComplete(this);
+        }
+    }
+
+    protected virtual void Update()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// A hiding place in an area (objects tagged "shelter"); Area keeps them in GetShelters().
+public class Shelter : MonoBehaviour
+{
+}

@@ -1,0 +1,39 @@
+// Stand-in for Unity's UnityEngine.UI Graphic, MaskableGraphic, Image and Text (plain, no rendering): colour, sprite, text and raycast flag.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] protected Color m_Color = Color.white;
+        public virtual Color color { get => m_Color; set => m_Color = value; }
+        public bool raycastTarget = true;
+        public RectTransform rectTransform => transform as RectTransform ?? GetComponent<RectTransform>();
+        public Canvas canvas { get { for (Transform t = transform; t != null; t = t.parent) { Canvas c = t.GetComponent<Canvas>(); if (c != null) return c; } return null; } }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable = true;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public Sprite sprite;
+        public Type type = Type.Simple;
+        public bool preserveAspect;
+        public float fillAmount { get => _fill; set => _fill = Mathf.Clamp01(value); }
+        float _fill = 1f;
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public Text() { m_Color = new Color(50f / 255f, 50f / 255f, 50f / 255f, 1f); }
+        public virtual string text { get => _text; set => _text = value ?? string.Empty; }
+        string _text = string.Empty;
+        public int fontSize = 14;
+    }
+}
+
