@@ -46,9 +46,13 @@ public static class Program
             case "hold":
                 Hold(parts[1], int.Parse(parts[2]));
                 return true;
-            case "axis":
+            case "axis": // axis NAME VALUE N [BUTTON held meanwhile]; NAME may be "Mouse X" / "Mouse Y"
+                if (parts[1] == "Mouse") parts = line.Trim().Replace("Mouse ", "Mouse_").Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                parts[1] = parts[1].Replace('_', ' ');
                 Host.SetAxis(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture));
+                if (parts.Length > 4) Host.SetButton(parts[4], true);
                 Host.Step(int.Parse(parts[3]));
+                if (parts.Length > 4) Host.SetButton(parts[4], false);
                 Host.SetAxis(parts[1], 0);
                 return true;
             case "click":

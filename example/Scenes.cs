@@ -149,16 +149,17 @@ public static class Scenes
 
     private static void BuildNarrative()
     {
-        List<Type> managers = new List<Type>(worldManagers);
-        managers.Add(typeof(NarrativeManager));
-        Transform canvas = BuildCommon(managers.ToArray());
+        Transform canvas = BuildCommon(worldManagers);
         BuildWorld(canvas);
+        canvas.Find("Fader").GetComponent<CanvasGroup>().alpha = 0;
+        CreateUI("Narrative", canvas).AddComponent<NarrativeManager>(); // its text crawl is drawn on the canvas
         GameObject skipper = CreateUI("Skipper", canvas);
+        Sprite blank = Resources.Load<Sprite>("Images/UI/blank");
         GameObject bar = CreateUI("Bar", skipper.transform);
-        bar.AddComponent<Image>();
+        bar.AddComponent<Image>().sprite = blank;
         GameObject inner = CreateUI("Bar", bar.transform);
-        inner.AddComponent<Image>();
-        CreateUI("BarHolder", bar.transform).AddComponent<Image>();
+        inner.AddComponent<Image>().sprite = blank;
+        CreateUI("BarHolder", bar.transform).AddComponent<Image>().sprite = blank;
         bar.AddComponent<ColorBar>();
         skipper.AddComponent<Skipper>();
     }
@@ -169,6 +170,7 @@ public static class Scenes
         BuildWorld(canvas);
         CreateUI("Alerts", canvas).AddComponent<Alerts>();
         GameObject.Find("Main Camera").AddComponent<FadeCursor>();
+        GameObject.Find("Managers").GetComponent<InventoryManager>().hasInventory = true;
     }
 
     private static void BuildEnd()
@@ -185,24 +187,56 @@ public static class Scenes
         {
             return string.Empty;
         }
+        Transform camera = Camera.main.transform;
+        builder.AppendLine("camera at (" + camera.position.x.ToString("0.00") + ", " + camera.position.y.ToString("0.00") + ") size=" + Camera.main.orthographicSize.ToString("0.00"));
         foreach (KeyValuePair<string, Area> pair in AreaManager.Instance.dictAreas)
         {
             if (pair.Value == null || !pair.Value.gameObject.activeInHierarchy)
             {
                 continue;
             }
-            builder.AppendLine("area " + pair.Key);
+            // Area.Refresh moves the areas without the player off screen: positions are given within the area.
+            Vector3 origin = pair.Value.transform.position;
+            builder.AppendLine("area " + pair.Key + (origin.x == 0 && origin.y == 0 ? "" : " (off screen)"));
             foreach (Unit unit in pair.Value.GetComponentsInChildren<Unit>())
             {
-                Vector3 position = unit.transform.position;
+                Vector3 position = unit.transform.position - origin;
                 builder.Append("  unit " + unit.gameObject.name + " at (" + position.x.ToString("0.00") + ", " + position.y.ToString("0.00") + ")");
                 Spine.Unity.SkeletonAnimation skeleton = unit.GetComponent<Spine.Unity.SkeletonAnimation>();
                 if (skeleton != null && skeleton.AnimationState.GetCurrent(0) != null)
                 {
                     builder.Append(" anim=" + skeleton.AnimationState.GetCurrent(0).Animation.Name);
+                    for (int track = 1; track <= 4; track++) // face (brows, eyes, mouth) and pose
+                    {
+                        Spine.TrackEntry entry = skeleton.AnimationState.GetCurrent(track);
+                        builder.Append(entry == null ? "" : (track == 1 ? " face=" : track == 4 ? " pose=" : "/") + entry.Animation.Name);
+                    }
                 }
                 builder.Append(unit.transform.localScale.x < 0 ? " facing left" : " facing right");
+                Transform lantern = unit.transform.Find("LanternLight(Clone)");
+                if (lantern != null)
+                {
+                    Color color = lantern.GetComponent<Light>().color;
+                    builder.Append(" lantern=(" + color.r.ToString("0.00") + ", " + color.g.ToString("0.00") + ", " + color.b.ToString("0.00") + ")");
+                    builder.Append(" at (" + (lantern.position - origin).x.ToString("0.00") + ", " + (lantern.position - origin).y.ToString("0.00") + ")");
+                }
                 builder.AppendLine();
+            }
+            foreach (Item item in pair.Value.GetComponentsInChildren<Item>())
+            {
+                Vector3 position = item.transform.Find("ChildObj").position - origin;
+                builder.AppendLine("  item " + item.GetItemData().GetString("id") + " at (" + position.x.ToString("0.00") + ", " + position.y.ToString("0.00") + ")");
+            }
+            foreach (Indicator indicator in pair.Value.GetComponentsInChildren<Indicator>())
+            {
+                Transform t = indicator.transform;
+                builder.AppendLine("  indicator " + (t.GetComponent<SpriteRenderer>().sprite != null ? t.GetComponent<SpriteRenderer>().sprite.name : "") + " over " + t.parent.name + " at height " + t.localPosition.y.ToString("0.00") + " scale " + t.localScale.x.ToString("0.00"));
+            }
+            foreach (Clock clock in pair.Value.GetComponentsInChildren<Clock>())
+            {
+                int hour = Mathf.RoundToInt((360 - clock.transform.Find("HourHand").eulerAngles.z) % 360 / 30) % 12;
+                int minute = Mathf.RoundToInt((360 - clock.transform.Find("MinuteHand").eulerAngles.z) % 360 / 6) % 60;
+                builder.AppendLine("  clock " + clock.name + " at " + (hour == 0 ? 12 : hour) + ":" + minute.ToString("00"));
             }
         }
         return builder.ToString();

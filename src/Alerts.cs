@@ -59,6 +59,7 @@ public class Alerts : MonoBehaviour
 	private void HandleOnEventHide(Alert alert)
 	{
 		alerts.Remove(alert);
+		currentAlert = null;
 
 		if (alerts.Count > 0)
 		{

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /*
-JSON example data (name is a label id; keys per device type, "keyboard" and "controller"):
-{ "name": "CONTROL_INTERACT", "keys": [ { "type": "keyboard", "key": "E" }, { "type": "controller", "key": "A" } ] }
+JSON example data (name: shown, or a label id; keys per device type, "keyboard" and "controller"):
+{ "name": "Interact", "keys": [ { "type": "keyboard", "key": "E" }, { "type": "controller", "key": "A" } ] }
 */
 public class Control
 {

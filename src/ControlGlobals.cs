@@ -4,7 +4,7 @@ using UnityEngine;
 
 /*
 Data: Resources "Data/controls"
-{ "controls": [ { "name": "CONTROL_MOVE", "keys": [ { "type": "keyboard", "key": "A / D" }, { "type": "controller", "key": "left" } ] } ] }
+{ "controls": [ { "name": "Move", "keys": [ { "type": "keyboard", "key": "A / D" }, { "type": "controller", "key": "left" } ] } ] }
 */
 public class ControlGlobals : Globals
 {

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /*
-JSON example data (name: shown as the label id name.ToUpper() on its button; text: label id of the entry's text;
+JSON example data (name: shown on the entry panel, and as the label id name.ToUpper() on its button; text: label id of the entry's text;
 filename: sprite name in CodexManager.spritesheetDirectory; unlocked: open from the start):
-{ "name": "clea", "text": "codex_clea_text", "filename": "codex_clea", "unlocked": true }
+{ "name": "Clea", "text": "codex_clea_text", "filename": "codex_clea", "unlocked": true }
 */
 public class EntryData
 {

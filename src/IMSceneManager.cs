@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 // Starts its scene: loads every Manager of the scene (dependencies first), then sets up the narrative or the sector.
 public class IMSceneManager : MonoBehaviour
@@ -39,6 +40,7 @@ public class IMSceneManager : MonoBehaviour
     private List<Manager> managers;
     private bool settingUp;
     private bool ready;
+    private UIAnimator fader;
 
     private static IMSceneManager _me;
 
@@ -151,7 +153,7 @@ public class IMSceneManager : MonoBehaviour
 
         if (StatusGlobals.Instance != null && StatusGlobals.Instance.status == StatusGlobals.NARRATIVE)
         {
-            NarrativeManager.Instance.SetUp();
+            SetUpNarrative();
         }
         else if (StatusGlobals.Instance != null && StatusGlobals.Instance.status == StatusGlobals.GAME && areaManager != null)
         {
@@ -162,6 +164,32 @@ public class IMSceneManager : MonoBehaviour
         {
             OnEventSceneReady();
         }
+    }
+
+    // The narrative's sector is set up: the Game scene after it (its end, a skip) loads its next sector.
+    private void SetUpNarrative()
+    {
+        NarrativeManager.Instance.SetUp();
+        AreaManager.sectorToLoad = NarrativeManager.Instance.GetNarrativeData().nextSector;
+
+        FindObjectOfType<PauseMenuHandler>().SetAction(false);
+        FindObjectOfType<Skipper>().OnEventSkipped += LoadNextScene;
+        fader = GameObject.Find("Canvas/Fader").GetComponent<UIAnimator>();
+        fader.OnEventEndAnimation += HandleEventEndFade;
+    }
+
+    // the closing fade of the narrative is done
+    private void HandleEventEndFade()
+    {
+        if (fader.GetAlpha() == 1)
+        {
+            LoadNextScene();
+        }
+    }
+
+    private void LoadNextScene()
+    {
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
     }
 
     private Transform GetAreasTransform()

@@ -10,6 +10,9 @@ public class Moth : Spiner {
     protected override void Awake() {
         base.Awake();
         SetAnimation("fly", true);
+    }
+
+    private void Start() {
         defaultPos = transform.localPosition;
     }
 

@@ -231,6 +231,7 @@ public class OptionsSubMenu : BackSubMenu {
 
   private void UpdateValues() {
     AudioListener.volume = ConfigGlobals.Instance.GetConfig("masterVolume").f;
+    masterVolumeSlider.value = ConfigGlobals.Instance.GetConfig("masterVolume").f;
     musicVolumeSlider.value = ConfigGlobals.Instance.GetConfig("musicVolume").f;
     sfxVolumeSlider.value = ConfigGlobals.Instance.GetConfig("sfxVolume").f;
     voiceVolumeSlider.value = ConfigGlobals.Instance.GetConfig("voiceVolume").f;

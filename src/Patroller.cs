@@ -27,6 +27,15 @@ public class Patroller : AreaMover {
         decibel.OnEventDecibelThreshold += HandleEventDecibelThreshold;
     }
 
+    // A patroller of its own (a Chaser decides for itself) goes on along its route, else patrols here
+    protected override void Start() {
+        base.Start();
+        if(this is Chaser) return;
+        if(!CheckRoute()) {
+            PreparePatrol();
+        }
+    }
+
     protected override void OnDisable() {
         base.OnDisable();
         decibel.OnEventDecibelThreshold -= HandleEventDecibelThreshold;
@@ -94,6 +103,7 @@ public class Patroller : AreaMover {
     // Heard the target: stop patrolling and take the route to its area
     private void HandleEventDecibelThreshold() {
         decibel.Reset();
+        if(connector != null) return;
         if(!GetInSameArea()) {
             patrolling = false;
             endingPatrol = false;
@@ -101,7 +111,6 @@ public class Patroller : AreaMover {
             if(GetComponent<TargetMover>() != null) {
                 unit.DestroyTargetMover();
             }
-            if(connector != null) return;
             List<AreaData> route = RouteManager.Instance.DetermineClosestRoute(GetUnitAreaData(), GetTargetUnitAreaData(), false);
             unitData.GetStat("route").l = new List<string>();
             foreach(AreaData value in route) {

@@ -42,6 +42,13 @@ public class PauseMenuHandler : Menu {
 		}
 	}
 
+	// The player is caught (Chaser.OnEventKO)
+	public void Lose() {
+		if(StatusGlobals.Instance.GetPaused()) { return; }
+		StatusGlobals.Instance.menu = true;
+		CreateSubMenu("LoseSubMenu");
+	}
+
 	protected override void CloseMenu() {
 		base.CloseMenu();
 

@@ -1,13 +1,15 @@
 using Spine.Unity;
 using UnityEngine;
 
-// Base of the units that move by themselves (AreaMover): holds the unit's skeleton, and takes a
-// mover that says it is gone (AreaMover.OnEventRemove, a Fleer at the end of its route) out of the game.
+// Base of the units that move by themselves (AreaMover): holds the unit's skeleton, takes a mover that
+// says it is gone (AreaMover.OnEventRemove, a Fleer at the end of its route) out of the game, and opens
+// the Lose menu when a Chaser catches the player (Chaser.OnEventKO).
 public class SpineEventHandler : MonoBehaviour
 {
 	protected SkeletonAnimation skeletonAnimation;
 
 	private AreaMover areaMover;
+	private Chaser chaser;
 	private bool removing;
 
 	protected virtual void Start()
@@ -20,6 +22,13 @@ public class SpineEventHandler : MonoBehaviour
 		{
 			areaMover.OnEventRemove += HandleEventRemove;
 		}
+
+		chaser = this as Chaser;
+
+		if (chaser != null)
+		{
+			chaser.OnEventKO += HandleEventKO;
+		}
 	}
 
 	protected virtual void OnDisable()
@@ -29,11 +38,27 @@ public class SpineEventHandler : MonoBehaviour
 			areaMover.OnEventRemove -= HandleEventRemove;
 			areaMover = null;
 		}
+
+		if (chaser != null)
+		{
+			chaser.OnEventKO -= HandleEventKO;
+			chaser = null;
+		}
 	}
 
 	private void HandleEventRemove()
 	{
 		removing = true;
+	}
+
+	private void HandleEventKO()
+	{
+		PauseMenuHandler pauseMenuHandler = FindObjectOfType<PauseMenuHandler>();
+
+		if (pauseMenuHandler != null)
+		{
+			pauseMenuHandler.Lose();
+		}
 	}
 
 	// after this frame's moves, so none of them looks up a unit that is gone

@@ -8,7 +8,8 @@ namespace UnityEngine
     public static partial class Host
     {
         // Every line the player sees or hears: "[scene] Menu", "[log] ..", "[warning] ..", "[error] ..",
-        // "[exception] Type: message (at Class.Method)", "[sound] clip", "[sound] clip (loop)", "[quit]", "[url] ..".
+        // "[exception] Type: message (at Class.Method)", "[sound] clip", "[sound] clip (loop)", "[quit]", "[url] ..",
+        // "[cursor] image", "[cursor] hidden", "[cursor] shown".
         public static Action<string> Output;
         // Raised by Reset, for other stand-in parts to clear their statics.
         public static event Action OnReset;

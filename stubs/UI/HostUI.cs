@@ -21,19 +21,23 @@ namespace UnityEngine
             return p;
         }
 
-        // An active object named nameOrPath, or whose path ends with it; when several, the last in drawing order (the top-most).
+        // An active object named nameOrPath, or whose path ends with it; when several, the last in drawing order (the top-most),
+        // or with a suffix "#N" the Nth of them (from 1).
         public static GameObject FindActive(string nameOrPath)
         {
             if (string.IsNullOrEmpty(nameOrPath)) return null;
             string want = nameOrPath.Trim('/');
+            int hash = want.LastIndexOf('#'), nth = 0;
+            if (hash > 0 && int.TryParse(want.Substring(hash + 1), out nth)) want = want.Substring(0, hash);
             GameObject found = null;
             foreach (GameObject g in Engine.AllScene(false))
             {
-                if (g.name == want) { found = g; continue; }
                 string p = PathOf(g.transform);
-                if (p == want || p.EndsWith("/" + want)) found = g;
+                if (g.name != want && p != want && !p.EndsWith("/" + want)) continue;
+                found = g;
+                if (--nth == 0) break;
             }
-            return found;
+            return nth > 0 ? null : found;
         }
 
         // A CanvasGroup with blocksRaycasts off on the way up lets the pointer through.

@@ -92,6 +92,16 @@ namespace UnityEngine
             Engine.contacts = now;
         }
 
+        // As Physics2D.callbacksOnDisable: a collider going away (disabled, destroyed) ends its contacts at once.
+        internal static void ExitContacts(GameObject go)
+        {
+            foreach (var p in Engine.contacts.Where(p => p.Item1.gameObject == go || p.Item2.gameObject == go).ToList())
+            {
+                Engine.contacts.Remove(p);
+                Notify(p, "Exit");
+            }
+        }
+
         static void Notify((BoxCollider2D a, BoxCollider2D b) p, string phase)
         {
             bool trigger = p.a.isTrigger || p.b.isTrigger;
@@ -153,7 +163,8 @@ namespace UnityEngine
         {
             if (c == null) return;
             oneShotEnd = Math.Max(oneShotEnd, Engine.time + Len(c));
-            Engine.Print("[sound] " + c.name);
+            // a sound placed in the world (panned) is reported with its volume and pan
+            Engine.Print("[sound] " + c.name + (panStereo != 0 ? " volume=" + (volume * volumeScale).ToString("0.00") + " pan=" + panStereo.ToString("0.00") : ""));
         }
         public void Stop() { playing = false; paused = false; oneShotEnd = 0; }
         public void Pause() { if (!paused && isPlaying) { paused = true; pausedAt = Engine.time; } }

@@ -159,6 +159,7 @@ namespace UnityEngine
         }
         public static void DeactivateTree(GameObject go)
         {
+            Physics2D.ExitContacts(go);
             foreach (Component c in go.components.ToArray())
                 if (c is Behaviour b && b.onEnabled) { b.onEnabled = false; Call(b, "OnDisable"); }
             foreach (Transform t in go.transform.children.ToArray()) DeactivateTree(t.gameObject);
@@ -425,12 +426,12 @@ namespace UnityEngine
         public static int SceneIndex(string name) => scenes.FindIndex(s => s.name == name);
         public static void LoadSceneNow(int index)
         {
+            contacts.Clear(); // the scene's objects go without contact callbacks
             foreach (GameObject g in roots.ToArray()) if (!g.dontDestroy && !g.destroyed) DestroyNow(g);
             pendingDestroy.RemoveAll(p => p.obj.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             coroutines.RemoveAll(c => c.owner.destroyed);
             invokes.RemoveAll(i => i.owner.destroyed);
-            contacts.Clear();
             activeScene = index;
             sceneStartTime = time;
             Print("[scene] " + scenes[index].name);

@@ -175,11 +175,16 @@ namespace UnityEngine
 
     public static class Cursor
     {
-        public static bool visible { get => Engine.cursorVisible; set => Engine.cursorVisible = value; }
+        public static bool visible
+        {
+            get => Engine.cursorVisible;
+            set { if (value != Engine.cursorVisible) Engine.Print(value ? "[cursor] shown" : "[cursor] hidden"); Engine.cursorVisible = value; }
+        }
         public static CursorLockMode lockState { get; set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
             Engine.cursorTexture = texture; Engine.cursorHotspot = hotspot; Engine.cursorMode = cursorMode;
+            Engine.Print("[cursor] " + (texture != null ? texture.name : "default"));
         }
     }
 
