@@ -89,8 +89,10 @@ public static class Scenes
     private static GameObject CreateFader(Transform canvas)
     {
         GameObject fader = CreateUI("Fader", canvas);
-        fader.AddComponent<Image>().color = new Color(0, 0, 0, 1);
-        fader.AddComponent<UIAnimator>();
+        Image image = fader.AddComponent<Image>();
+        image.sprite = Resources.Load<Sprite>("Images/UI/blank");
+        image.color = Color.black;
+        fader.AddComponent<Fader>(); // fades out as the scene starts
         return fader;
     }
 
@@ -151,7 +153,6 @@ public static class Scenes
     {
         Transform canvas = BuildCommon(worldManagers);
         BuildWorld(canvas);
-        canvas.Find("Fader").GetComponent<CanvasGroup>().alpha = 0;
         CreateUI("Narrative", canvas).AddComponent<NarrativeManager>(); // its text crawl is drawn on the canvas
         GameObject skipper = CreateUI("Skipper", canvas);
         Sprite blank = Resources.Load<Sprite>("Images/UI/blank");

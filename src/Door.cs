@@ -80,6 +80,24 @@ public class Door : Interactable
 		{
 			OnEventUnlocked();
 		}
+
+		UnlockOtherSide(GetComponent<Connector>().GetConnectorData());
+	}
+
+	// The same door seen from the area it leads to
+	private void UnlockOtherSide(ConnectorData connectorData)
+	{
+		ConnectorData other;
+		if (AreaManager.Instance.dictAreaData.ContainsKey(connectorData.targetArea) && AreaManager.Instance.dictAreaData[connectorData.targetArea].dictConnectorData.TryGetValue(connectorData.id, out other))
+		{
+			other.item = string.Empty;
+		}
+
+		Area area = AreaManager.Instance.GetArea(connectorData.targetArea);
+		if (area != null && area.GetConnector(connectorData.id) != null)
+		{
+			area.GetConnector(connectorData.id).GetComponent<Door>().SetItem(string.Empty);
+		}
 	}
 
 	// The unit has just come through this door

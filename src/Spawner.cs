@@ -8,7 +8,6 @@ public class Spawner : MonoBehaviour
     private void Awake()
     {
         this.unitData = base.GetComponent<Unit>().GetUnitData();
-        base.gameObject.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
     }
 
     private void Spawn()

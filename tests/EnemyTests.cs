@@ -3,16 +3,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The enemies of the clock tower: butler (Chaser) and warden (Patroller) start in the gallery upstairs,
-// maid (Fleer) there too, the tripwire (Spawner) in the great hall, the moth in the entrance beside Clea.
+// The enemies of the clock tower: butler (Chaser) locked in the study (brass key), warden (Patroller) and maid
+// (Fleer) in the gallery upstairs, the tripwire (Spawner) in the great hall, the moth in the entrance beside Clea.
 public class EnemyTests
 {
     private static Unit Unit(string id) => UnitManager.Instance.GetUnit(id);
 
     private static string AreaOf(string id) => AreaManager.Instance.GetUnitAreaData(id)?.id;
-
-    private static List<string> Route(string from, string to) => RouteManager.Instance
-        .DetermineClosestRoute(AreaManager.Instance.dictAreaData[from], AreaManager.Instance.dictAreaData[to]).Select(a => a.id).ToList();
 
     // Clea walks (or runs) right through the entrance door into the great hall
     private static GameRun GoToGreatHall(GameRun run, string button = null)
@@ -23,17 +20,24 @@ public class EnemyTests
         return run.Press("Fire1").Frames(60);
     }
 
+    // Clea picks up the brass key, walks to the study door and uses the key on it from the inventory
+    private static GameRun UnlockStudy(GameRun run)
+    {
+        run.Axis("Horizontal", 1, 240).Press("Fire1").Frames(20).Click("YesButton").Frames(15);
+        GoToGreatHall(run).Axis("Horizontal", 1, 350);
+        return run.Press("Inventory").Frames(10).Click("ItemSlot(Clone)/Item#1").Click("UseButton").Frames(15);
+    }
+
     [Theory]
     [InlineData("RestartButton", "Game")]
     [InlineData("ExitButton", "Menu")]
-    public void ButlerComesDownFromTheGalleryCatchesCleaAndLoseMenuRestartsOrExits(string button, string scene)
+    public void ButlerLetOutOfTheStudyComesThroughTheDoorCatchesCleaAndLoseMenuRestartsOrExits(string button, string scene)
     {
-        GameRun run = new GameRun("Game").Frames(100);
-        Assert.Equal("gallery", AreaOf("butler"));
-        run.Frames(500);
-        Assert.Equal("great_hall", AreaOf("butler"));
+        GameRun run = UnlockStudy(new GameRun("Game").Frames(50));
+        Assert.Equal("study", AreaOf("butler")); // kept in while the door was locked
+        Assert.Contains("[sound] unlocked", run.output);
         for (int i = 0; i < 40 && !run.Show().Contains("You were caught."); i++) run.Frames(50);
-        Assert.Equal("entrance", AreaOf("butler"));
+        Assert.Equal("great_hall", AreaOf("butler"));
         Assert.Contains("You were caught.", run.Show());
         Assert.True(StatusGlobals.Instance.GetPaused());
 
@@ -97,7 +101,7 @@ public class EnemyTests
         Host.SetButton("Run", false);
 
         Assert.Equal(new List<string> { "entrance" }, Unit("warden").GetUnitData().GetList("route"));
-        run.Frames(600);
+        for (int i = 0; i < 40 && AreaOf("warden") == "gallery"; i++) run.Frames(50);
         Assert.Equal("great_hall", AreaOf("warden"));
         run.AssertNoException();
     }
@@ -120,15 +124,6 @@ public class EnemyTests
         run.AssertNoException();
     }
 
-    [Fact]
-    public void ButlerTakesTheRouteToCleaDownTheStairsAndThroughTheHall()
-    {
-        GameRun run = new GameRun("Game").Frames(40);
-        Assert.Equal(new List<string> { "great_hall", "entrance" }, Route("gallery", "entrance"));
-        // on its way to the stairs: the great hall is next, then what is left of the route
-        Assert.Equal(new List<string> { "entrance" }, Unit("butler").GetUnitData().GetList("route"));
-        Assert.Contains("anim=run", run.Show().Split('\n').First(line => line.Contains("unit butler")));
-    }
 
     // The butler brought into the entrance: Clea out of its sensor, it patrols; in it, it runs at her
     [Theory]

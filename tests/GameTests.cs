@@ -18,13 +18,6 @@ public class GameTests
         return run.Frames(1);
     }
 
-    // Clea comes through a connector into the area its data leads to, as AreaManager does after the fade.
-    static void Enter(string area, string connector)
-    {
-        AreaManager.Instance.PerformConnectToArea(U("clea").GetUnitData(), AreaManager.Instance.dictAreaData[area].dictConnectorData[connector]);
-        Host.Step(2);
-    }
-
     [Fact]
     public void ExploringShowsCleasAreaSheWalksTurnsStopsAtItsBoundsAndEdmondTrails()
     {
@@ -145,23 +138,21 @@ public class GameTests
         run.AssertNoException();
     }
 
+    // Clea picks up the brass key, goes to the great hall and tries the study door
     [Fact]
     public void ALockedDoorRefusesUntilItsItemIsUsedOnItAndOthersPassAtOnce()
     {
-        GameRun run = Calm();
-        Enter("entrance", "entrance_hall_door");
-        SpriteUtilities.SetPosition(U("clea").gameObject, 14, 0);
-        run.Frames(2).Press("Fire1").Frames(40);
+        GameRun run = Calm().Axis("Horizontal", 1, 240).Press("Fire1").Frames(20).Click("YesButton").Frames(15);
+        run.Axis("Horizontal", 1, 50).Press("Fire1").Frames(40).Axis("Horizontal", 1, 350).Press("Fire1").Frames(40);
         Assert.Contains("[sound] locked", run.output);
         Assert.Contains("It is locked.", run.Show());
         Assert.Contains("area great_hall\n", run.Show());
 
-        Interactable door = InteractableManager.Instance.dictUnitInteractable[U("clea").GetUnitData()];
-        Assert.Equal("brass_key", door.GetItem());
-        door.ApplyItem(); // as the inventory uses the key on it
+        run.Press("Inventory").Frames(10).Click("ItemSlot(Clone)/Item#1").Click("UseButton").Frames(15);
         Assert.Contains("[sound] unlocked", run.output);
         run.Press("Fire1").Frames(40);
         Assert.Contains("area study\n  unit clea at (-13.00, 0.00)", run.Show());
+        Assert.Equal("", AreaManager.Instance.GetArea("study").GetConnector("study_door").GetComponent<Door>().GetItem()); // one door, both sides
 
         // Another unit than the player goes through at once, without a fade.
         Area study = AreaManager.Instance.GetArea("study");
@@ -173,13 +164,17 @@ public class GameTests
         run.AssertNoException();
     }
 
+    // The whole way out, enemies about: the hall, up the stairs, the skeleton key in the gallery, the clock room, the exit
     [Fact]
     public void TheDoorToAnotherSectorFadesToWhiteAndLoadsTheEnd()
     {
-        GameRun run = Calm();
-        Enter("gallery", "clock_room_door");
-        SpriteUtilities.SetPosition(U("clea").gameObject, 15, 0);
-        run.Frames(2).Press("Fire1").Frames(10);
+        GameRun run = new GameRun("Game").Frames(50).Axis("Horizontal", 1, 290).Press("Fire1").Frames(60);
+        run.Axis("Horizontal", 1, 420).Press("Fire1").Frames(45).Axis("Horizontal", 1, 310).Press("Fire1").Frames(20).Click("YesButton").Frames(15);
+        run.Axis("Horizontal", 1, 150).Press("Inventory").Frames(10).Click("ItemSlot(Clone)/Item#1").Click("UseButton").Frames(15);
+        Assert.Equal(new[] { "skeleton_key" }, UnitItemsManager.Instance.GetUnitItems(U("clea").GetUnitData()).Select(i => i.GetString("id")));
+        run.Press("Fire1").Frames(45).Axis("Horizontal", 1, 300);
+        Assert.Contains("area clock_room\n", run.Show());
+        run.Press("Fire1").Frames(10);
         Color fader = GameObject.Find("Canvas/Fader(Clone)").GetComponent<Image>().color;
         Assert.True(fader.r == 1 && fader.g == 1 && fader.b == 1 && fader.a > 0);
         Assert.Equal("Game", Host.SceneName);

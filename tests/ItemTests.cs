@@ -133,33 +133,33 @@ public class ItemTests
         run.AssertNoException();
     }
 
-    // The door to the great hall locked here as the great hall's study door is (its key's item id).
+    // Clea takes the candle and the brass key to the study door, then the skeleton key to the clock room door.
     [Fact]
     public void KeysOpenLockedDoorsOnlyRepeatKeysStayOwnedItemsDoNotRespawn()
     {
         GameRun run = PickUp(PickUp(new GameRun("Game").Frames(50), 60), 180);
         UnitData clea = UnitManager.Instance.player.GetComponent<Unit>().GetUnitData();
-        Door door = UnityEngine.Object.FindObjectsOfType<Door>().First(d => d.name == "entrance_hall_door");
-        door.SetItem("brass_key");
-        Walk(run, 50).Press("Fire1").Frames(150);
-        Assert.Equal("entrance", AreaManager.Instance.GetDictUnitDataAreaData(clea).id);
-        Select(run, 2).Click("UseButton").Frames(15);
-        Assert.Equal("", door.GetItem());
-        Assert.Equal(new[] { "candle" }, Items());
-
-        door.SetItem("skeleton_key");
-        UnitItemsManager.Instance.GiveItem(clea, ItemManager.Instance.dictItemData["skeleton_key"]);
-        Select(run, 2).Click("UseButton").Frames(15);
-        Assert.Equal("", door.GetItem());
-        Assert.Equal(new[] { "candle", "skeleton_key" }, Items());
-
-        run.Press("Fire1").Frames(150);
-        Assert.Equal("great_hall", AreaManager.Instance.GetDictUnitDataAreaData(clea).id);
-        run.Press("Fire1").Frames(150);
+        string Area() => AreaManager.Instance.GetDictUnitDataAreaData(clea).id;
+        Walk(run, 50).Press("Fire1").Frames(45).Press("Fire1").Frames(45);
         string back = run.Show();
-        Assert.Equal("entrance", AreaManager.Instance.GetDictUnitDataAreaData(clea).id);
+        Assert.Equal("entrance", Area());
         Assert.DoesNotContain("item candle", back);
         Assert.Contains("item lens", back);
+
+        run.Press("Fire1").Frames(45);
+        Walk(run, 350).Press("Fire1").Frames(150);
+        Assert.Equal("great_hall", Area());
+        Select(run, 2).Click("UseButton").Frames(15);
+        Assert.Equal("", AreaManager.Instance.GetArea("great_hall").GetConnector("study_door").GetComponent<Door>().GetItem());
+        Assert.Equal(new[] { "candle" }, Items());
+
+        PickUp(Walk(run, 70).Press("Fire1").Frames(45), 310);
+        Walk(run, 150);
+        Select(run, 2).Click("UseButton").Frames(15);
+        Assert.Equal("", AreaManager.Instance.GetArea("gallery").GetConnector("clock_room_door").GetComponent<Door>().GetItem());
+        Assert.Equal(new[] { "candle", "skeleton_key" }, Items());
+        run.Press("Fire1").Frames(45);
+        Assert.Equal("clock_room", Area());
         run.AssertNoException();
     }
 }

@@ -205,7 +205,7 @@ public class NarrativeTests
         Next(run);
         Next(run);
         run.Frames(60);
-        Assert.Contains("Fader  alpha=0.", run.Show());
+        Assert.Contains("Fader  sprite=blank alpha=0.", run.Show());
         // the music fades out before the fade ends
         run.Frames(90);
         Assert.Equal("Narrative", Host.SceneName);

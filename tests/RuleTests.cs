@@ -28,6 +28,7 @@ public class RuleTests
         // Same floor: a neighbour directly, a room behind the hall (its key door counts as a way).
         Assert.Equal("great_hall", Route("entrance", "great_hall"));
         Assert.Equal("great_hall study", Route("entrance", "study"));
+        Assert.Equal("", Route("study", "entrance")); // out of it none, while its door is locked (the butler stays in)
         // Another floor: up through the hall's stairs and along the gallery, and back down.
         Assert.Equal("great_hall gallery clock_room", Route("entrance", "clock_room"));
         Assert.Equal("gallery great_hall entrance", Route("clock_room", "entrance"));
