@@ -1,11 +1,12 @@
 using UnityEngine;
 
 // The pause sub menu of a narrative (prefab CleaPauseSubMenu): Resume, Options, Skip (asks ConfirmSkipSubMenu).
-public class CleaNarrativePauseSubMenu : CleaPauseSubMenu {
-  override protected void AddButtons() {
-    AddSubMenuButton("Buttons/OptionsButton", "OptionsSubMenu", "OPTIONS");
-    AddSubMenuButton("Buttons/SkipButton", "ConfirmSkipSubMenu", "SKIP");
-    ShowButton("Buttons/CodexButton", false);
-    ShowButton("Buttons/ExitButton", false);
-  } // AddButtons ()
+public class CleaNarrativePauseSubMenu : PauseSubMenu {
+  override protected void Awake() {
+    base.Awake();
+
+    AddSubMenuButton("Buttons/SkipButton", "ConfirmSkipSubMenu");
+    transform.Find("Buttons/CodexButton").gameObject.SetActive(false);
+    transform.Find("Buttons/ExitButton").gameObject.SetActive(false);
+  } // Awake ()
 } // CleaNarrativePauseSubMenu
