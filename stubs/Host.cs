@@ -26,7 +26,6 @@ namespace UnityEngine
         }
         public static void SetDataPath(string srcFolder) { Engine.dataPath = System.IO.Path.GetFullPath(srcFolder).TrimEnd('/', '\\'); Resources.roots = null; Engine.resources.Clear(); }
         public static void SetSavePath(string folder) { Engine.savePath = System.IO.Path.GetFullPath(folder).TrimEnd('/', '\\'); }
-        public static void SetScreen(int width, int height) { Engine.screenWidth = width; Engine.screenHeight = height; }
 
         // Scenes in build order (call order); build() creates the scene's root objects.
         public static void AddScene(string name, Action build) { Engine.scenes.Add((name, build)); }
@@ -39,23 +38,11 @@ namespace UnityEngine
         }
         public static string SceneName => Engine.activeScene >= 0 ? Engine.scenes[Engine.activeScene].name : null;
 
-        // Runs frames: Start, FixedUpdate + 2D contacts, Update, Invoke, coroutines, LateUpdate, end-of-frame, destroys, scene load.
+        // Runs frames: Start, FixedUpdate + 2D contacts, Update, coroutines, LateUpdate, end-of-frame, destroys, scene load.
         public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Engine.Step(); }
 
         // Input of the next frames: a held button (GetButtonUp is true the first frame after release), an axis value (kept until changed).
         public static void SetButton(string name, bool down) { if (down) Engine.input.held.Add(name); else Engine.input.held.Remove(name); }
         public static void SetAxis(string name, float value) { Engine.input.axes[name] = value; }
-        public static void SetMousePosition(float x, float y) { Engine.input.mouse = new Vector3(x, y, 0); }
-
-        public static float time => (float)Engine.time;
-        public static int frame => Engine.frame;
-        public static Texture2D CursorTexture => Engine.cursorTexture;
-
-        // Root objects of the loaded scene (active or not), in order.
-        public static IEnumerable<GameObject> Roots() => Engine.roots.Where(g => !g.destroyed).ToList();
-        // Every object of the loaded scene, depth first (active or not).
-        public static IEnumerable<GameObject> AllObjects() => Engine.AllScene(true).ToList();
-        // Prints an exception as the engine does ("[exception] ..."), for host actions such as clicks.
-        public static void Report(Exception e) { Engine.PrintException(e); }
     }
 }

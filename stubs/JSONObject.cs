@@ -23,15 +23,6 @@ public class JSONObject : IEnumerable
     static readonly JsonDocumentOptions Options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
 
     public JSONObject() { }
-    public JSONObject(Type t)
-    {
-        type = t;
-        if (t == Type.ARRAY || t == Type.OBJECT) list = new List<JSONObject>();
-        if (t == Type.OBJECT) keys = new List<string>();
-    }
-    public JSONObject(bool value) { type = Type.BOOL; b = value; }
-    public JSONObject(float value) { type = Type.NUMBER; n = value; i = (long)value; }
-    public JSONObject(long value) { type = Type.NUMBER; n = value; i = value; useInt = true; }
 
     // Parses json; text that is not JSON gives a NULL object and a warning, as the original prints an error.
     public JSONObject(string json)
@@ -46,12 +37,6 @@ public class JSONObject : IEnumerable
             Debug.LogWarning("JSONObject: improper JSON formatting: " + e.Message);
         }
     }
-
-    public static JSONObject Create() => new JSONObject();
-    public static JSONObject Create(string json) => new JSONObject(json);
-    public static JSONObject obj => new JSONObject(Type.OBJECT);
-    public static JSONObject arr => new JSONObject(Type.ARRAY);
-    public static JSONObject nullJO => new JSONObject();
 
     void Load(JsonElement e)
     {
@@ -87,13 +72,6 @@ public class JSONObject : IEnumerable
         }
     }
 
-    public bool IsNumber => type == Type.NUMBER;
-    public bool IsNull => type == Type.NULL;
-    public bool IsString => type == Type.STRING;
-    public bool IsBool => type == Type.BOOL;
-    public bool IsArray => type == Type.ARRAY;
-    public bool IsObject => type == Type.OBJECT;
-    public float f => n;
     public int Count => list == null ? -1 : list.Count;
 
     public JSONObject this[int index]
@@ -115,9 +93,6 @@ public class JSONObject : IEnumerable
         return k >= 0 ? list[k] : null;
     }
 
-    public bool HasField(string key) => GetField(key) != null;
-    public bool HasFields(string[] names) { foreach (string s in names) if (!HasField(s)) return false; return true; }
-
     public void SetField(string key, JSONObject value)
     {
         if (type == Type.NULL) { type = Type.OBJECT; list = new List<JSONObject>(); keys = new List<string>(); }
@@ -126,45 +101,12 @@ public class JSONObject : IEnumerable
         if (k >= 0) list[k] = value; else { keys.Add(key); list.Add(value); }
     }
 
-    public void AddField(string key, JSONObject value) { SetField(key, value); }
-    public void AddField(string key, string value) { SetField(key, StringObject(value)); }
-    public void AddField(string key, float value) { SetField(key, new JSONObject(value)); }
-    public void AddField(string key, int value) { SetField(key, new JSONObject((long)value)); }
-    public void AddField(string key, bool value) { SetField(key, new JSONObject(value)); }
-
-    public void Add(JSONObject value)
-    {
-        if (type == Type.NULL) { type = Type.ARRAY; list = new List<JSONObject>(); }
-        if (type == Type.ARRAY) list.Add(value);
-    }
-    public void Add(string value) { Add(StringObject(value)); }
-    public void Add(float value) { Add(new JSONObject(value)); }
-    public void Add(bool value) { Add(new JSONObject(value)); }
-
-    public void RemoveField(string key)
-    {
-        if (keys == null) return;
-        int k = keys.IndexOf(key);
-        if (k >= 0) { keys.RemoveAt(k); list.RemoveAt(k); }
-    }
-
-    public static JSONObject StringObject(string value) => new JSONObject { type = Type.STRING, str = value };
-
-    public Dictionary<string, string> ToDictionary()
-    {
-        if (type != Type.OBJECT) return null;
-        Dictionary<string, string> d = new Dictionary<string, string>();
-        for (int k = 0; k < list.Count; k++) d[keys[k]] = list[k].type == Type.STRING ? list[k].str : list[k].ToString();
-        return d;
-    }
-
     // Array elements, or an object's values, in order.
     public IEnumerator GetEnumerator() => (list ?? new List<JSONObject>()).GetEnumerator();
 
     public static implicit operator bool(JSONObject o) => !ReferenceEquals(o, null);
 
     public override string ToString() { StringBuilder sb = new StringBuilder(); Print(sb); return sb.ToString(); }
-    public string Print(bool pretty = false) => ToString();
 
     void Print(StringBuilder sb)
     {

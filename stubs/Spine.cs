@@ -16,12 +16,10 @@ namespace Spine
     public class TrackEntry
     {
         public Animation Animation { get; internal set; }
-        public int TrackIndex { get; internal set; }
         public bool Loop { get; set; }
         public float Delay { get; set; }
         public float TrackTime { get; set; }
         public float TimeScale { get; set; } = 1f;
-        public float Alpha { get; set; } = 1f;
         public TrackEntry Next { get; internal set; }
         public bool IsComplete => !Loop && TrackTime >= Animation.Duration;
         public event AnimationState.TrackEntryDelegate Complete;
@@ -38,10 +36,8 @@ namespace Spine
         public float TimeScale { get; set; } = 1f;
         public event TrackEntryDelegate Start, Complete, End;
 
-        public IReadOnlyList<TrackEntry> Tracks => tracks;
-
         TrackEntry Make(int track, string name, bool loop) =>
-            new TrackEntry { Animation = new Animation(name, DefaultDuration), TrackIndex = track, Loop = loop };
+            new TrackEntry { Animation = new Animation(name, DefaultDuration), Loop = loop };
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
@@ -54,30 +50,7 @@ namespace Spine
             return e;
         }
 
-        public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop) => SetAnimation(trackIndex, animation.Name, loop);
-
-        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-        {
-            TrackEntry cur = GetCurrent(trackIndex);
-            if (cur == null) { TrackEntry s = SetAnimation(trackIndex, animationName, loop); s.Delay = delay; return s; }
-            while (cur.Next != null) cur = cur.Next;
-            TrackEntry e = Make(trackIndex, animationName, loop);
-            e.Delay = delay;
-            cur.Next = e;
-            return e;
-        }
-
         public TrackEntry GetCurrent(int trackIndex) => trackIndex >= 0 && trackIndex < tracks.Count ? tracks[trackIndex] : null;
-
-        public void ClearTrack(int trackIndex)
-        {
-            TrackEntry e = GetCurrent(trackIndex);
-            if (e == null) return;
-            tracks[trackIndex] = null;
-            End?.Invoke(e);
-        }
-
-        public void ClearTracks() { for (int i = 0; i < tracks.Count; i++) ClearTrack(i); }
 
         // Advances every track; a non-looping entry completes after its duration and hands over to the queued one.
         public void Update(float delta)
@@ -104,62 +77,22 @@ namespace Spine
             }
         }
     }
-
-    public class Skin
-    {
-        public Skin(string name) { Name = name; }
-        public string Name { get; }
-    }
-
-    public class Skeleton
-    {
-        public float ScaleX { get; set; } = 1f;
-        public float ScaleY { get; set; } = 1f;
-        public bool FlipX { get => ScaleX < 0; set => ScaleX = value ? -System.Math.Abs(ScaleX) : System.Math.Abs(ScaleX); }
-        public bool FlipY { get => ScaleY < 0; set => ScaleY = value ? -System.Math.Abs(ScaleY) : System.Math.Abs(ScaleY); }
-        public float R { get; set; } = 1f;
-        public float G { get; set; } = 1f;
-        public float B { get; set; } = 1f;
-        public float A { get; set; } = 1f;
-        public Skin Skin { get; private set; }
-        public void SetSkin(string skinName) { Skin = new Skin(skinName); }
-        public void SetSkin(Skin skin) { Skin = skin; }
-        public void SetToSetupPose() { }
-        public void SetBonesToSetupPose() { }
-        public void SetSlotsToSetupPose() { }
-    }
 }
 
 namespace Spine.Unity
 {
     public class SkeletonAnimation : MonoBehaviour
     {
-        public string AnimationName
-        {
-            get => AnimationState.GetCurrent(0)?.Animation.Name;
-            set { if (string.IsNullOrEmpty(value)) AnimationState.ClearTrack(0); else AnimationState.SetAnimation(0, value, loop); }
-        }
-        public bool loop;
         public float timeScale = 1f;
-        public string initialSkinName;
         public Spine.AnimationState AnimationState { get; } = new Spine.AnimationState();
-        public Spine.AnimationState state => AnimationState;
-        public Skeleton Skeleton { get; } = new Skeleton();
-        public Skeleton skeleton => Skeleton;
-        public bool valid => true;
 
         protected virtual void Update() { AnimationState.Update(Time.deltaTime * timeScale); }
     }
 
     public class SkeletonGraphic : MaskableGraphic
     {
-        public string startingAnimation;
-        public bool startingLoop;
         public float timeScale = 1f;
-        public string initialSkinName;
         public Spine.AnimationState AnimationState { get; } = new Spine.AnimationState();
-        public Skeleton Skeleton { get; } = new Skeleton();
-        public bool IsValid => true;
 
         protected virtual void Update() { AnimationState.Update(Time.deltaTime * timeScale); }
     }

@@ -9,40 +9,26 @@ namespace TMPro
     [Flags]
     public enum TMP_VertexDataUpdateFlags { None = 0, Vertices = 1, Uv0 = 2, Uv2 = 4, Uv4 = 8, Colors32 = 16, All = 255 }
 
-    public enum TextAlignmentOptions
-    {
-        TopLeft = 257, Top = 258, TopRight = 260, Left = 513, Center = 514, Right = 516,
-        BottomLeft = 1025, Bottom = 1026, BottomRight = 1028, Justified = 520, Midline = 4610
-    }
-
     public struct TMP_CharacterInfo
     {
         public char character;
-        public int index;
         public bool isVisible;
         public int materialReferenceIndex;
         public int vertexIndex;
-        public int lineNumber;
-        public Color32 color;
     }
 
     public struct TMP_MeshInfo
     {
         public Color32[] colors32;
-        public Vector3[] vertices;
-        public int vertexCount;
     }
 
     public class TMP_TextInfo
     {
-        public TMP_Text textComponent;
         public int characterCount;
-        public int lineCount;
-        public int materialCount = 1;
         public TMP_CharacterInfo[] characterInfo = new TMP_CharacterInfo[8];
-        public TMP_MeshInfo[] meshInfo = { new TMP_MeshInfo { colors32 = new Color32[32], vertices = new Vector3[32] } };
+        public TMP_MeshInfo[] meshInfo = { new TMP_MeshInfo { colors32 = new Color32[32] } };
         public TMP_TextInfo() { }
-        public TMP_TextInfo(TMP_Text component) { textComponent = component; }
+        public TMP_TextInfo(TMP_Text component) { }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -59,13 +45,10 @@ namespace TMPro
         public TMP_TextInfo textInfo { get; private set; }
         public virtual string text { get => m_text; set => m_text = value ?? string.Empty; }
         public float fontSize { get => m_fontSize; set => m_fontSize = value; }
-        public bool enableAutoSizing;
         public bool enableWordWrapping = true;
         public bool richText = true;
         public int maxVisibleCharacters = 99999;
-        public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
         public float alpha { get => color.a; set { Color c = color; c.a = value; color = c; } }
-        public int characterCount { get { EnsureBuilt(); return textInfo.characterCount; } }
 
         // Rough size of the laid-out text: half an em a character, 1.2 em a line, wrapped at the rect width.
         public Bounds bounds
@@ -100,30 +83,24 @@ namespace TMPro
             while (cap < n + 1) cap *= 2;
             if (cap != info.characterInfo.Length) info.characterInfo = new TMP_CharacterInfo[cap];
             ref TMP_MeshInfo mesh = ref info.meshInfo[0];
-            if (mesh.colors32 == null || mesh.colors32.Length < cap * 4) { mesh.colors32 = new Color32[cap * 4]; mesh.vertices = new Vector3[cap * 4]; }
+            if (mesh.colors32 == null || mesh.colors32.Length < cap * 4) mesh.colors32 = new Color32[cap * 4];
             Color32 c = color;
-            int line = 0;
             for (int i = 0; i < n; i++)
             {
                 char ch = s[i];
                 info.characterInfo[i] = new TMP_CharacterInfo
                 {
-                    character = ch, index = i, isVisible = !char.IsWhiteSpace(ch) && !char.IsControl(ch),
-                    materialReferenceIndex = 0, vertexIndex = 4 * i, lineNumber = line, color = c
+                    character = ch, isVisible = !char.IsWhiteSpace(ch) && !char.IsControl(ch),
+                    materialReferenceIndex = 0, vertexIndex = 4 * i
                 };
-                if (ch == '\n') line++;
             }
             for (int i = 0; i < n * 4; i++) mesh.colors32[i] = c;
-            mesh.vertexCount = n * 4;
             info.characterCount = n;
-            info.lineCount = n == 0 ? 0 : line + 1;
             builtFor = m_text;
             builtColor = color;
         }
 
         public void UpdateVertexData(TMP_VertexDataUpdateFlags flags) { }
-        public void UpdateVertexData() { }
-        public void SetText(string value) { text = value; }
 
         void EnsureBuilt() { if (builtFor != m_text || builtColor != color) ForceMeshUpdate(); }
 

@@ -13,8 +13,6 @@ public class iTween : MonoBehaviour
         easeInElastic, easeOutElastic, easeInOutElastic, punch
     }
 
-    public enum LoopType { none, loop, pingPong }
-
     public static class Defaults
     {
         public static float time = 1f;
@@ -23,7 +21,6 @@ public class iTween : MonoBehaviour
     }
 
     public string type = "value";
-    public string id = string.Empty;
     public bool isRunning;
     Hashtable args;
     object from, to;
@@ -80,29 +77,7 @@ public class iTween : MonoBehaviour
             if (e is EaseType et) tween.easeType = et;
             else if (!Enum.TryParse(e.ToString(), true, out tween.easeType)) tween.easeType = Defaults.easeType;
         }
-        if (args.Contains("id")) tween.id = args["id"].ToString();
     }
-
-    public static void Stop(GameObject target)
-    {
-        if (target == null) return;
-        foreach (iTween t in target.GetComponents<iTween>()) t.Dispose();
-    }
-
-    public static void Stop(GameObject target, bool includechildren)
-    {
-        Stop(target);
-        if (includechildren && target != null) foreach (Transform child in target.transform) Stop(child.gameObject, true);
-    }
-
-    public static void Stop()
-    {
-        foreach (iTween t in FindObjectsOfType<iTween>()) t.Dispose();
-    }
-
-    public static int Count(GameObject target) => target == null ? 0 : target.GetComponents<iTween>().Length;
-
-    void Dispose() { isRunning = false; Destroy(this); }
 
     // As iTween: the first update reports the start value, each frame advances by Time.deltaTime, the last one reports the end value then oncomplete.
     void Update()

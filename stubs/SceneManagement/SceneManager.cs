@@ -9,23 +9,15 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => buildIndex >= 0 && buildIndex == Engine.activeScene;
-        public string path => "Assets/Scenes/" + name + ".unity";
-        public bool IsValid() => buildIndex >= 0;
-        public GameObject[] GetRootGameObjects() => Engine.roots.ToArray();
         public override string ToString() => name;
     }
 
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount => Engine.activeScene >= 0 ? 1 : 0;
-        public static int sceneCountInBuildSettings => Engine.scenes.Count;
 
         static Scene Make(int i) => i >= 0 && i < Engine.scenes.Count ? new Scene { name = Engine.scenes[i].name, buildIndex = i } : new Scene { name = null, buildIndex = -1 };
         public static Scene GetActiveScene() => Make(Engine.activeScene);
-        public static Scene GetSceneByBuildIndex(int i) => Make(i);
-        public static Scene GetSceneByName(string name) => Make(Engine.SceneIndex(name));
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode)
@@ -40,8 +32,6 @@ namespace UnityEngine.SceneManagement
             if (sceneBuildIndex < 0 || sceneBuildIndex >= Engine.scenes.Count) { Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings"); return; }
             Engine.pendingScene = sceneBuildIndex;
         }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return new AsyncOperation(); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { LoadScene(sceneBuildIndex); return new AsyncOperation(); }
 
         internal static void RaiseLoaded() { sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single); }
         internal static void Reset() { sceneLoaded = null; }

@@ -1,14 +1,9 @@
 // Stand-in for Unity's UnityEngine.Canvas and UnityEngine.CanvasGroup (plain, no rendering): the UI root and group alpha/interaction flags.
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
-        public int sortingOrder;
-        public Camera worldCamera;
         public bool isRootCanvas
         {
             get { for (Transform t = transform.parent; t != null; t = t.parent) if (t.GetComponent<Canvas>() != null) return false; return true; }

@@ -9,13 +9,10 @@ namespace UnityEngine.UI
         [SerializeField] protected Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public bool raycastTarget = true;
-        public RectTransform rectTransform => transform as RectTransform ?? GetComponent<RectTransform>();
-        public Canvas canvas { get { for (Transform t = transform; t != null; t = t.parent) { Canvas c = t.GetComponent<Canvas>(); if (c != null) return c; } return null; } }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 
     public class Image : MaskableGraphic
@@ -23,9 +20,6 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
         public Type type = Type.Simple;
-        public bool preserveAspect;
-        public float fillAmount { get => _fill; set => _fill = Mathf.Clamp01(value); }
-        float _fill = 1f;
     }
 
     public class Text : MaskableGraphic

@@ -61,7 +61,7 @@ namespace UnityEngine
         static PointerEventData PointerDown(GameObject go)
         {
             EventSystem es = EventSystem.current;
-            PointerEventData data = new PointerEventData(es) { button = PointerEventData.InputButton.Left, clickCount = 1, eligibleForClick = true, pointerEnter = go, rawPointerPress = go };
+            PointerEventData data = new PointerEventData(es);
             if (es != null && ExecuteEvents.GetEventHandler<ISelectHandler>(go) != es.currentSelectedGameObject) es.SetSelectedGameObject(null, data);
             data.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
             return data;

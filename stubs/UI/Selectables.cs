@@ -28,7 +28,6 @@ namespace UnityEngine.UI
         bool _interactable = true;
         public ColorBlock colors = ColorBlock.defaultColorBlock;
         public Graphic targetGraphic;
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
 
         // As Unity: turning interactable off drops the selection from this object.
         public bool interactable
@@ -62,13 +61,6 @@ namespace UnityEngine.UI
             return true;
         }
 
-        public virtual void Select()
-        {
-            EventSystem es = EventSystem.current;
-            if (es == null || es.alreadySelecting) return;
-            es.SetSelectedGameObject(gameObject);
-        }
-
         public virtual void OnPointerDown(PointerEventData eventData)
         {
             if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
@@ -94,25 +86,15 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public Direction direction = Direction.LeftToRight;
         float _min = 0f, _max = 1f, _value;
-        bool _whole;
 
         public float minValue { get => _min; set { if (_min == value) return; _min = value; Set(_value); } }
         public float maxValue { get => _max; set { if (_max == value) return; _max = value; Set(_value); } }
-        public bool wholeNumbers { get => _whole; set { if (_whole == value) return; _whole = value; Set(_value); } }
-        public virtual float value { get => _whole ? Mathf.Round(_value) : _value; set => Set(value); }
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(_min, _max) ? 0 : Mathf.InverseLerp(_min, _max, value);
-            set => this.value = Mathf.Lerp(_min, _max, value);
-        }
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
+        public virtual float value { get => _value; set => Set(value); }
 
-        float Clamp(float v) { v = Mathf.Clamp(v, _min, _max); return _whole ? Mathf.Round(v) : v; }
+        float Clamp(float v) { v = Mathf.Clamp(v, _min, _max); return v; }
 
         // As Unity: a value that changes after clamping invokes onValueChanged with the new value.
         protected virtual void Set(float input, bool sendCallback = true)
@@ -129,16 +111,13 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
         public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
         float _value, _size = 0.2f;
-        int _steps;
 
         public float size { get => _size; set => _size = Mathf.Clamp01(value); }
-        public int numberOfSteps { get => _steps; set { _steps = value; Set(_value); } }
         public float value
         {
-            get { float v = _value; if (_steps > 1) v = Mathf.Round(v * (_steps - 1)) / (_steps - 1); return v; }
+            get => _value;
             set => Set(value);
         }
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
         void Set(float input, bool sendCallback = true)
         {

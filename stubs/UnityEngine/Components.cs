@@ -8,7 +8,6 @@ namespace UnityEngine
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
     [Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
-    public enum ForceMode2D { Force, Impulse }
 
     public class Collider2D : Behaviour
     {
@@ -41,29 +40,13 @@ namespace UnityEngine
         public bool simulated { get; set; } = true;
         public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Dynamic;
         public RigidbodyConstraints2D constraints { get; set; }
-        public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
-        public float gravityScale { get; set; } = 1;
-        public float mass { get; set; } = 1;
-        public float drag { get; set; }
-        public bool freezeRotation { get => (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; set => constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; }
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public void MovePosition(Vector2 p) { position = p; }
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force) { }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider.attachedRigidbody;
-        public Vector2 relativeVelocity => Vector2.zero;
-        public int contactCount => 0;
-        public bool enabled => true;
     }
 
     public static class Physics2D
@@ -111,20 +94,10 @@ namespace UnityEngine
         static void Send(BoxCollider2D self, BoxCollider2D other, string phase, bool trigger)
         {
             if (self.destroyed || self.gameObject.destroyed || !self.gameObject.activeInHierarchy) return;
-            object arg = trigger ? (object)other : new Collision2D { collider = other, otherCollider = self };
+            object arg = trigger ? (object)other : new Collision2D { collider = other };
             string msg = trigger ? "OnTrigger" + phase + "2D" : "OnCollision" + phase + "2D";
             foreach (Component c in self.gameObject.components.ToArray())
                 if (c is Behaviour b && !b.destroyed) Engine.Call(b, msg, arg, true);
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            foreach (BoxCollider2D c in Engine.AllScene(false).SelectMany(g => g.components.OfType<BoxCollider2D>()).Where(Live))
-            {
-                Bounds b = c.bounds;
-                if (Math.Abs(point.x - b.center.x) <= b.extents.x && Math.Abs(point.y - b.center.y) <= b.extents.y) return c;
-            }
-            return null;
         }
     }
 
@@ -134,21 +107,13 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public float panStereo { get; set; }
-        public float spatialBlend { get; set; }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public int priority { get; set; } = 128;
         [NonSerialized] bool playing, paused;
         [NonSerialized] double start, end, oneShotEnd, pausedAt;
 
         double Len(AudioClip c) => c.length / Math.Max(0.01, Math.Abs(pitch));
         public bool isPlaying => !paused && ((playing && (loop || Engine.time + 1e-6 < end)) || Engine.time + 1e-6 < oneShotEnd);
-        public float time
-        {
-            get => playing && clip != null && clip.length > 0 ? (float)(((paused ? pausedAt : Engine.time) - start) * Math.Abs(pitch) % clip.length) : 0;
-            set { if (playing && clip != null) { start = Engine.time - value / Math.Max(0.01, Math.Abs(pitch)); end = start + Len(clip); } }
-        }
 
         public void Play()
         {
@@ -157,7 +122,6 @@ namespace UnityEngine
             start = Engine.time; end = start + Len(clip);
             Engine.Print("[sound] " + clip.name + (loop ? " (loop)" : ""));
         }
-        public void Play(ulong delay) { Play(); }
         public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
         public void PlayOneShot(AudioClip c, float volumeScale)
         {
@@ -182,16 +146,10 @@ namespace UnityEngine
     public sealed class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
     }
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -201,8 +159,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public SpriteDrawMode drawMode { get; set; }
         Vector2 _size;
         public Vector2 size { get => drawMode == SpriteDrawMode.Simple && sprite != null ? (Vector2)sprite.bounds.size : _size; set => _size = value; }
@@ -224,11 +180,8 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public float range { get; set; } = 10;
         public float intensity { get; set; } = 1;
-        public float spotAngle { get; set; } = 30;
         public LightType type { get; set; } = LightType.Point;
     }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public sealed class Camera : Behaviour
     {
@@ -240,31 +193,6 @@ namespace UnityEngine
                 return cams.FirstOrDefault(c => c.tag == "MainCamera") ?? cams.FirstOrDefault(c => c.name == "Main Camera");
             }
         }
-        public static Camera[] allCameras => Engine.FindObjects(typeof(Camera), false).Cast<Camera>().Where(c => c._enabled).ToArray();
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5;
-        public float fieldOfView { get; set; } = 60;
-        public float depth { get; set; }
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = Color.black;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
-        public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
-
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(c.x + (p.x / Screen.width - 0.5f) * 2f * orthographicSize * aspect, c.y + (p.y / Screen.height - 0.5f) * 2f * orthographicSize, c.z + p.z);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(((p.x - c.x) / (2f * orthographicSize * aspect) + 0.5f) * Screen.width, ((p.y - c.y) / (2f * orthographicSize) + 0.5f) * Screen.height, p.z - c.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
-        public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
     }
 }

@@ -12,16 +12,13 @@ namespace UnityEngine
     internal static class Engine
     {
         public const float DeltaTime = 0.02f;
-        public static double time, unscaledTime, sceneStartTime, fixedAccum;
+        public static double time, fixedAccum;
         public static int frame;
         public static bool inFixed;
         public static int screenWidth = 1920, screenHeight = 1080;
         public static string dataPath = "", savePath = "";
         public static InputState input = new InputState();
         public static bool cursorVisible = true;
-        public static Texture2D cursorTexture;
-        public static Vector2 cursorHotspot;
-        public static CursorMode cursorMode;
 
         public static GameObject constructing;
         public static int templateDepth;
@@ -29,8 +26,6 @@ namespace UnityEngine
         public static List<Behaviour> behaviours = new List<Behaviour>();
         public static List<Coroutine> coroutines = new List<Coroutine>();
         public static List<(Object obj, double at)> pendingDestroy = new List<(Object, double)>();
-        public class Invocation { public MonoBehaviour owner; public string method; public double at; public float repeat; }
-        public static List<Invocation> invokes = new List<Invocation>();
         public static List<(string name, Action build)> scenes = new List<(string, Action)>();
         public static int activeScene = -1, pendingScene = -1;
         public static HashSet<(BoxCollider2D, BoxCollider2D)> contacts = new HashSet<(BoxCollider2D, BoxCollider2D)>();
@@ -40,17 +35,17 @@ namespace UnityEngine
         {
             foreach (GameObject g in AllScene(true).ToList()) MarkDestroyed(g);
             foreach (Object o in resources.Values) if (o is GameObject g) MarkDestroyed(g);
-            time = unscaledTime = sceneStartTime = fixedAccum = 0; frame = 0; inFixed = false;
+            time = fixedAccum = 0; frame = 0; inFixed = false;
             screenWidth = 1920; screenHeight = 1080;
             input = new InputState();
-            cursorVisible = true; cursorTexture = null; cursorHotspot = Vector2.zero; cursorMode = CursorMode.Auto;
+            cursorVisible = true;
             constructing = null; templateDepth = 0;
-            roots.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); invokes.Clear();
+            roots.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear();
             scenes.Clear(); activeScene = -1; pendingScene = -1; contacts.Clear(); resources.Clear();
             Resources.roots = null;
             Random.InitState(0);
             Time.timeScale = 1; Time.fixedDeltaTime = DeltaTime;
-            AudioListener.volume = 1; AudioListener.pause = false;
+            AudioListener.volume = 1;
         }
 
         // ---------- output ----------
@@ -325,7 +320,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = owner, root = routine };
+            Coroutine c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             StepCoroutine(c);
@@ -347,7 +342,6 @@ namespace UnityEngine
                 if (cur is WaitForSeconds w) { c.wait = w; c.until = time + w.seconds; break; }
                 if (cur is WaitForEndOfFrame) { c.endOfFrame = true; break; }
                 if (cur is Coroutine co) { c.wait = co; break; }
-                if (cur is CustomYieldInstruction cy) { c.wait = cy; break; }
                 if (cur is IEnumerator ie) { c.stack.Push(ie); continue; }
                 break;
             }
@@ -361,8 +355,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return time + 1e-6 >= c.until;
                 case Coroutine co: return co.done;
-                case CustomYieldInstruction cy:
-                    try { return !cy.keepWaiting; } catch (Exception e) { PrintException(e); c.done = true; return false; }
             }
             return !c.endOfFrame;
         }
@@ -375,16 +367,6 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines.ToArray())
                 if (c.endOfFrame && !c.done && !c.owner.destroyed && c.owner.gameObject.activeInHierarchy) { c.endOfFrame = false; c.lastFrame = -1; StepCoroutine(c); }
-        }
-        static void RunInvokes()
-        {
-            foreach (Invocation i in invokes.ToArray())
-            {
-                if (i.owner.destroyed) { invokes.Remove(i); continue; }
-                if (time + 1e-6 < i.at || !i.owner.isActiveAndEnabled) continue;
-                if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
-                if (!Call(i.owner, i.method)) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
-            }
         }
 
         // ---------- frame ----------
@@ -402,7 +384,7 @@ namespace UnityEngine
         {
             frame++;
             double dt = DeltaTime * Time.timeScale;
-            time += dt; unscaledTime += DeltaTime; fixedAccum += dt;
+            time += dt; fixedAccum += dt;
             input.NextFrame();
             RunStarts();
             while (fixedAccum + 1e-9 >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0)
@@ -414,7 +396,6 @@ namespace UnityEngine
             }
             RunStarts();
             Broadcast("Update");
-            RunInvokes();
             RunCoroutines();
             Broadcast("LateUpdate");
             RunEndOfFrame();
@@ -427,13 +408,11 @@ namespace UnityEngine
         public static void LoadSceneNow(int index)
         {
             contacts.Clear(); // the scene's objects go without contact callbacks
-            foreach (GameObject g in roots.ToArray()) if (!g.dontDestroy && !g.destroyed) DestroyNow(g);
+            foreach (GameObject g in roots.ToArray()) if (!g.destroyed) DestroyNow(g);
             pendingDestroy.RemoveAll(p => p.obj.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             coroutines.RemoveAll(c => c.owner.destroyed);
-            invokes.RemoveAll(i => i.owner.destroyed);
             activeScene = index;
-            sceneStartTime = time;
             Print("[scene] " + scenes[index].name);
             try { scenes[index].build?.Invoke(); }
             catch (Exception e) { PrintException(e); }

@@ -17,46 +17,32 @@ namespace UnityEngine
         public TextAsset(string text) { _bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { _bytes = bytes; }
         public string text => Encoding.UTF8.GetString(_bytes.Length >= 3 && _bytes[0] == 0xEF && _bytes[1] == 0xBB && _bytes[2] == 0xBF ? _bytes.Skip(3).ToArray() : _bytes);
-        public byte[] bytes => _bytes;
         public override string ToString() => text;
     }
-
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
-        public void Apply() { }
     }
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; internal set; }
         public Rect rect { get; internal set; }
         public Rect textureRect => rect;
         public Vector2 pivot { get; internal set; }
         public float pixelsPerUnit { get; internal set; } = 100;
         public Bounds bounds => new Bounds(new Vector3((rect.width / 2 - pivot.x) / pixelsPerUnit, (rect.height / 2 - pivot.y) / pixelsPerUnit, 0), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0.2f));
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
     }
 
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int samples { get; internal set; }
-        public int frequency { get; internal set; } = 44100;
-        public int channels { get; internal set; } = 1;
     }
 
     public static class Resources
@@ -111,7 +97,6 @@ namespace UnityEngine
             return o;
         }
 
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
         public static Object[] LoadAll(string path, Type type)
         {
@@ -136,9 +121,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static void UnloadAsset(Object asset) { }
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-
         // ---------- assets ----------
         static Texture2D MakeTexture(string file)
         {
@@ -156,7 +138,7 @@ namespace UnityEngine
         static Sprite MakeSprite(string path, string file)
         {
             Texture2D t = Load(path, typeof(Texture2D)) as Texture2D ?? MakeTexture(file);
-            return new Sprite { texture = t, rect = new Rect(0, 0, t.width, t.height), pivot = new Vector2(t.width / 2f, t.height / 2f), name = t.name };
+            return new Sprite { rect = new Rect(0, 0, t.width, t.height), pivot = new Vector2(t.width / 2f, t.height / 2f), name = t.name };
         }
         static AudioClip MakeClip(string file)
         {
@@ -171,14 +153,11 @@ namespace UnityEngine
                     int size = BitConverter.ToInt32(b, pos + 4);
                     if (id == "fmt ")
                     {
-                        clip.channels = BitConverter.ToInt16(b, pos + 10);
-                        clip.frequency = BitConverter.ToInt32(b, pos + 12);
                         byteRate = BitConverter.ToInt32(b, pos + 16);
                     }
                     else if (id == "data" && byteRate > 0)
                     {
                         clip.length = (float)size / byteRate;
-                        clip.samples = (int)(clip.length * clip.frequency);
                         break;
                     }
                     pos += 8 + size + (size & 1);
@@ -312,7 +291,6 @@ namespace UnityEngine
             if (t.IsPrimitive || t == typeof(decimal)) return System.Convert.ChangeType(v.GetDouble(), t);
             if (t == typeof(Vector2)) { var a = Floats(v); return new Vector2(At(a, 0, 0), At(a, 1, 0)); }
             if (t == typeof(Vector3)) { var a = Floats(v); return new Vector3(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0)); }
-            if (t == typeof(Vector4)) { var a = Floats(v); return new Vector4(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0), At(a, 3, 0)); }
             if (t == typeof(Quaternion)) { var a = Floats(v); return a.Length == 4 ? new Quaternion(a[0], a[1], a[2], a[3]) : Quaternion.Euler(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0)); }
             if (t == typeof(Rect)) { var a = Floats(v); return new Rect(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0), At(a, 3, 0)); }
             if (t == typeof(Color) || t == typeof(Color32))
@@ -355,12 +333,5 @@ namespace UnityEngine
             }
             throw new FormatException("can't convert " + v.GetRawText() + " to " + t.Name);
         }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 }
