@@ -131,7 +131,7 @@ public static class Scenes
         menu.backSfx = "UI/button_cancel";
     }
 
-    private static void BuildWorld(Transform canvas, params Type[] managers)
+    private static void BuildWorld(Transform canvas)
     {
         CreateFader(canvas);
         Create("Areas");

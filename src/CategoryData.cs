@@ -45,7 +45,6 @@ public class CategoryData
         {
             EntryData entryData = new EntryData();
             entryData.Deserialize(entryJson);
-            entryData.parentCategoryData = this;
             entryDataList.Add(entryData);
         }
     }

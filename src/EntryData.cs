@@ -13,8 +13,6 @@ public class EntryData
     public bool read;
     public bool unlocked;
 
-    public CategoryData parentCategoryData;
-
     public void Deserialize(JSONObject jsonObj)
     {
         name = string.Empty;

@@ -55,11 +55,6 @@ public class Face : MonoBehaviour
 		SetMouth();
 	}
 
-	public Exp GetExp()
-	{
-		return exp;
-	}
-
 	private void SetMouth()
 	{
 		if (exp == null || GetSpineUnit() == null)

@@ -11,11 +11,6 @@ public class FollowCamera : MonoBehaviour
 		Follow();
 	}
 
-	public GameObject GetFollowTarget()
-	{
-		return target;
-	}
-
 	private void LateUpdate()
 	{
 		Follow();

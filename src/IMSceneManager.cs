@@ -214,9 +214,4 @@ public class IMSceneManager : MonoBehaviour
 
         return canvas.transform;
     }
-
-    public bool GetReady()
-    {
-        return ready;
-    }
 }

@@ -6,18 +6,14 @@ public class Manager : MonoBehaviour
     public event EventLoadComplete OnEventLoadComplete;
 
     [HideInInspector]
-    public bool loading;
-    [HideInInspector]
     public bool loaded;
 
     public virtual void Load()
     {
-        loading = true;
     }
 
     public void LoadComplete(bool value = false)
     {
-        loading = false;
         loaded = true;
 
         if (OnEventLoadComplete != null)

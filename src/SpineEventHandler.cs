@@ -1,21 +1,16 @@
-using Spine.Unity;
 using UnityEngine;
 
-// Base of the units that move by themselves (AreaMover): holds the unit's skeleton, takes a mover that
+// Base of the units that move by themselves (AreaMover): takes a mover that
 // says it is gone (AreaMover.OnEventRemove, a Fleer at the end of its route) out of the game, and opens
 // the Lose menu when a Chaser catches the player (Chaser.OnEventKO).
 public class SpineEventHandler : MonoBehaviour
 {
-	protected SkeletonAnimation skeletonAnimation;
-
 	private AreaMover areaMover;
 	private Chaser chaser;
 	private bool removing;
 
 	protected virtual void Start()
 	{
-		skeletonAnimation = GetComponent<SkeletonAnimation>();
-
 		areaMover = this as AreaMover;
 
 		if (areaMover != null)

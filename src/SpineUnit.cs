@@ -4,13 +4,11 @@ using UnityEngine;
 // Units moved by input (Player, Trailer) are animated from their movement; GetMoverState says how the unit moves now.
 public class SpineUnit : Spiner
 {
-	public const int TRACK_STATE = 0;
 	public const int TRACK_BROWS = 1;
 	public const int TRACK_EYES = 2;
 	public const int TRACK_MOUTH = 3;
 	public const int TRACK_POSE = 4;
 
-	private UnitData unitData;
 	private string moverState = "idle";
 	private Vector3 lastPosition;
 
@@ -23,14 +21,7 @@ public class SpineUnit : Spiner
 
 	public void SetUnitData(UnitData value)
 	{
-		unitData = value;
-
 		SetAnimation("idle", true);
-	}
-
-	public UnitData GetUnitData()
-	{
-		return unitData;
 	}
 
 	// Plays the animation even when it is the one playing on that track

@@ -15,11 +15,6 @@ public class TextButton : MonoBehaviour
         pending = !ApplyText();
     }
 
-    public string GetId()
-    {
-        return id;
-    }
-
     private void Update()
     {
         if (pending)
