@@ -225,8 +225,6 @@ public class OptionsSubMenu : BackSubMenu {
 
     ConfigManager.Instance.Save();
     UpdateValues();
-
-    SwitchSubMenu("MainSubMenu");
   } // Revert ()
 
   private void UpdateValues() {

@@ -20,5 +20,6 @@ public class PauseSubMenu : SubMenu {
     base.Start();
 
     AddPanAnimator(GetComponent<PanAnimator>(), Directions.DOWN);
+    SetFirstObject(resumeButton.gameObject);
   } // Start ()
 } // PauseSubMenu

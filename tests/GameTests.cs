@@ -96,6 +96,7 @@ public class GameTests
         foreach (string text in new[] { "Paused", "Resume", "Options", "Codex", "Exit" })
             Assert.Contains("\"" + text + "\"", show);
         Assert.DoesNotContain("Skip", show);
+        Assert.Contains("ResumeButton  sprite=blank [button] [selected]", show);
 
         Assert.Contains("unit clea at (-10.00, 0.00) anim=idle", run.Axis("Horizontal", 1, 50).Show());
         Assert.Contains("unit edmond at (-15.00, 0.00)", run.Show());
@@ -106,6 +107,19 @@ public class GameTests
 
         run.Press("Cancel").Frames(20).Click("ExitButton").Frames(20).Click("YesButton").Frames(5);
         Assert.Equal("Menu", Host.SceneName);
+        run.AssertNoException();
+    }
+
+    [Fact]
+    public void NoOnApplyChangesFromThePauseMenuRevertsAndGoesBackToThePauseMenu()
+    {
+        GameRun run = new GameRun("Game").Frames(20).Press("Cancel").Frames(20).Click("OptionsButton").Frames(60);
+        run.Slide("MusicVolumeSlider", 0.3f).Click("BackButton").Click("NoButton").Frames(40);
+        Assert.Equal(0.8f, ConfigGlobals.Instance.GetConfig("musicVolume").f);
+        string show = run.Show();
+        Assert.Contains("CleaPauseSubMenu(Clone)", show);
+        Assert.Contains("ResumeButton  sprite=blank [button] [selected]", show);
+        Assert.DoesNotContain("MainSubMenu", show);
         run.AssertNoException();
     }
 

@@ -91,6 +91,7 @@ public class NarrativeTests
 
         run = new GameRun("Narrative").Frames(50).Press("Cancel").Frames(30);
         string show = run.Show();
+        Assert.Contains("ResumeButton  sprite=blank [button] [selected]", show);
         Assert.Contains("SkipButton  sprite=blank [button]\n        Text  \"Skip\"", show);
         Assert.DoesNotContain("CodexButton", show);
         Assert.DoesNotContain("ExitButton", show);
