@@ -62,6 +62,9 @@ public class NarrativeTests
             if (Host.SceneName == "Narrative")
             {
                 lines.Add(Bubble().GetDialogue().line);
+                // once the line has typed out, its speaker stands within the camera's view (8.9 units either side)
+                Until(run, () => !Bubble().gameObject.GetComponentsInChildren<TypeText>()[0].GetAnimating());
+                Assert.InRange(GetUnit(Bubble().GetDialogue().id).transform.position.x - Camera.main.transform.position.x, -8f, 8f);
                 Next(run);
             }
         }
@@ -118,13 +121,13 @@ public class NarrativeTests
         run.Frames(70);
         Assert.Contains("camera at (-8.00, 3.00)", run.Show());
 
-        // the door's creak is over, the camera pans to the clock: Clea walks (move) while Edmond turns to her (follow)
+        // the door's creak is over, the camera pans to the clock: Clea walks (move), Edmond behind her, turned to her (follow)
         Until(run, () => Heard(run, "thunder"));
         run.Frames(1);
         show = run.Show();
         Assert.Contains("camera at (0.00, 4.00) size=5.00", show);
         Assert.Contains("anim=walk", show);
-        Assert.Contains("unit Edmond at (-13.00, 0.00) anim=idle face=brows_neutral/eyes_neutral/mouth_neutral facing right", show);
+        Assert.Contains("unit Edmond at (-12.90, 0.00) anim=walk face=brows_neutral/eyes_neutral/mouth_neutral facing right", show);
         Until(run, () => GetUnit("Clea").transform.position.x == 2);
         run.Frames(1);
         Assert.Contains("unit Clea at (2.00, 0.00) anim=idle", run.Show());
@@ -135,7 +138,7 @@ public class NarrativeTests
         show = run.Show();
         Assert.Contains("anim=walk", show);
         Assert.Equal(GetUnit("Clea").transform.position.x, Camera.main.transform.position.x);
-        Assert.Contains("unit Edmond at (-18.00, 0.00) anim=idle face=brows_neutral/eyes_neutral/mouth_neutral facing right", show);
+        Assert.Contains("unit Edmond at (-17.90, 0.00) anim=walk face=brows_neutral/eyes_neutral/mouth_neutral facing right", show);
         Until(run, () => GetUnit("Clea").transform.position.x > -2.15f);
         Assert.Contains("camera at (-2.10, 3.00) size=4.17", run.Show());
         Assert.Null(Bubble());
@@ -144,7 +147,7 @@ public class NarrativeTests
         Until(run, () => GameObject.Find("Portrait").transform.localPosition.y == 6);
         show = run.Show();
         Assert.Contains("unit Clea at (0.00, 0.00) anim=idle", show);
-        Assert.Contains("unit Edmond at (-18.00, 0.00) anim=idle face=brows_worried/eyes_wide/mouth_frown pose=point facing left", show);
+        Assert.Contains("unit Edmond at (-6.00, 0.00) anim=idle face=brows_worried/eyes_wide/mouth_frown pose=point facing left", show);
         Until(run, () => Camera.main.transform.position.y == 4);
         Assert.Contains("camera at (0.00, 4.00) size=5.00", run.Show());
         run.AssertNoException();
