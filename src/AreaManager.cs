@@ -116,6 +116,9 @@ public class AreaManager : Manager
             if (ad.areaUnitDataList.Count > 0) {
                 SetAreaData(ad);
                 foreach (var aud in ad.areaUnitDataList) {
+                    if (!UnitManager.Instance.dictUnits.ContainsKey(aud.name)) {
+                        continue;
+                    }
                     GameObject unit = UnitManager.Instance.dictUnits[aud.name].gameObject;
                     SpriteUtilities.SetPosition(unit, aud.posX,
                         UnitManager.Instance.dictUnitData[aud.name].GetStat("y").f);

@@ -35,7 +35,8 @@ public class AreaMover : SpineEventHandler {
         spineUnit.SetAnimation("idle", true);
     }
 
-    private void OnEnable() {
+    protected override void OnEnable() {
+        base.OnEnable();
         unit.OnEventMoved += HandleEventMoved;
         sensor.OnEventCollisionEnter += HandleEventCollisionEnter;
         sensor.OnEventCollisionExit += HandleEventCollisionExit;
@@ -198,7 +199,9 @@ public class AreaMover : SpineEventHandler {
             }
         }
         unitData.GetStat("route").l = new List<string>();
-        unitData.GetList("route").Add(validTargetAreaData[Random.Range(0, validTargetAreaData.Count)].id);
+        if (validTargetAreaData.Count > 0) {
+            unitData.GetList("route").Add(validTargetAreaData[Random.Range(0, validTargetAreaData.Count)].id);
+        }
         if(unitData.GetList("route").Count == 0) {
             return;
         }

@@ -134,7 +134,7 @@ public class Audio : MonoBehaviour
         }
 
         // Check existing music
-        if (dictMusicAudioSources.ContainsKey(track) && dictMusicAudioSources[track] != null && dictMusicAudioSources[track].clip.name == name) {
+        if (dictMusicAudioSources.ContainsKey(track) && dictMusicAudioSources[track] != null && dictMusicAudioSources[track].clip != null && dictMusicAudioSources[track].clip.name == name) {
             return null;
         }
 

@@ -24,6 +24,10 @@ public class Patroller : AreaMover {
         }
         decibel = gameObject.AddComponent<Decibel>();
         decibel.SetUnitData(unitData);
+    }
+
+    protected override void OnEnable() {
+        base.OnEnable();
         decibel.OnEventDecibelThreshold += HandleEventDecibelThreshold;
     }
 

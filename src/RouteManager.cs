@@ -130,9 +130,15 @@ public class RouteManager : Manager
                     continue;
                 }
                 if (tmpSectorAreaData.sector == toSector) {
+                    int count = sectorRoute.Count;
                     sectorRoute.Add(areaData);
                     DetermineSectorRoute(sectorRoute, areaData.sector, toSector);
-                    return sectorRoute;
+                    if (sectorRoute[sectorRoute.Count - 1].sector == toSector) {
+                        return sectorRoute;
+                    }
+                    // A dead end: try the next neighbouring sector
+                    sectorRoute.RemoveRange(count, sectorRoute.Count - count);
+                    break;
                 }
             }
         }
@@ -216,7 +222,7 @@ public class RouteManager : Manager
                 }
             }
             if (containsChildren && !DetermineAreaDataExists(childOnSameFloor, sourceAreaDataList)) {
-                sourceAreaDataList.Add(childOnSameFloor);
+                DetermineLinkedRoutesOnSameFloor(sourceAreaDataList, fromAreaData, childOnSameFloor);
                 DetermineLinkedRoutesOnSameFloor(sourceAreaDataList, childOnSameFloor, toAreaData);
                 break;
             }
@@ -295,6 +301,12 @@ public class RouteManager : Manager
                     break;
                 }
             }
+        }
+
+        // No free way to that floor: the route stays where it is
+        if (fromElevatorAreaData == null) {
+            areaDataList.Add(fromAreaData);
+            return areaDataList;
         }
 
         areaDataList = DetermineClosestRoute(fromAreaData, fromElevatorAreaData, true);

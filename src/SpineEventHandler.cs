@@ -11,6 +11,11 @@ public class SpineEventHandler : MonoBehaviour
 
 	protected virtual void Start()
 	{
+	}
+
+	// subscribed again each time the unit is enabled, as OnDisable lets go
+	protected virtual void OnEnable()
+	{
 		areaMover = this as AreaMover;
 
 		if (areaMover != null)

@@ -11,7 +11,7 @@ public class TargetMover : Mover {
 	}
 
 	public void SetTarget(Vector2 value) {
-		if (transform.localPosition.x == value.x) {
+		if (transform.localPosition.x == value.x && (transform.localPosition.y == value.y || value.y == int.MinValue)) {
 			ReachedTarget();
 			return;
 		}

@@ -74,7 +74,7 @@ public class Unit : MonoBehaviour {
 	}
 
 	public void RemoveSensor() {
-		Destroy(GetComponent<Sensor>().gameObject);
+		Destroy(transform.Find("Sensor").gameObject);
 	}
 
 	public void AddFollower(Unit unit) {
@@ -101,7 +101,8 @@ public class Unit : MonoBehaviour {
 
 	public void AddTargetMover(Vector3 target, float speedModifier = 1) {
 		if (targetMover != null) {
-			DestroyTargetMover();
+			targetMover.OnEventMoved -= DestroyTargetMover;
+			Destroy(targetMover);
 		}
 		targetMover = gameObject.AddComponent<TargetMover>();
 		targetMover.OnEventMoved += DestroyTargetMover;

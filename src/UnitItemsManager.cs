@@ -72,7 +72,7 @@ public class UnitItemsManager : Manager
             dictUnitItems[unitData] = new List<ItemData>();
         }
 
-        if (dictUnitItems[unitData].Count > unitData.GetInt("itemSlots"))
+        if (dictUnitItems[unitData].Count >= unitData.GetInt("itemSlots"))
         {
             return;
         }
@@ -84,7 +84,10 @@ public class UnitItemsManager : Manager
         AreaData areaData = AreaManager.Instance.GetDictUnitDataAreaData(unitData);
 
         // The areaData would be null if the unit is not of player type (i.e. NPC).
-        areaData.items.Remove(itemData.GetString("id"));
+        if (areaData != null)
+        {
+            areaData.items.Remove(itemData.GetString("id"));
+        }
 
         Refresh();
     }

@@ -78,6 +78,19 @@ public class EnemyTests
     }
 
     [Fact]
+    public void MaidWithNoWayOutOfASectorOfOneFloorStays()
+    {
+        GameRun run = new GameRun("Game");
+        IMSceneManager.Instance.OnEventSceneReady += () => {
+            foreach (AreaData area in AreaManager.Instance.dictAreaData.Values) area.floor = 0;
+            AreaManager.Instance.dictAreaData["gallery"].dictConnectorData.Clear();
+        };
+        run.Frames(10);
+        Assert.Equal("gallery", AreaOf("maid"));
+        run.AssertNoException();
+    }
+
+    [Fact]
     public void TripwireSpawnsTheShadeThroughTheEntranceDoorHeardQuieterAndLeftAndIsGone()
     {
         GameRun run = GoToGreatHall(new GameRun("Game")).Axis("Horizontal", 1, 46);
@@ -96,6 +109,8 @@ public class EnemyTests
     public void CleaRunningIsHeardByTheWardenUpstairsWhoComesForHer()
     {
         GameRun run = new GameRun("Game").Frames(50);
+        Unit("warden").gameObject.SetActive(false);
+        Unit("warden").gameObject.SetActive(true);
         Host.SetButton("Run", true);
         run.Axis("Horizontal", -1, 50).Axis("Horizontal", 1, 100).Axis("Horizontal", -1, 100);
         Host.SetButton("Run", false);
@@ -134,6 +149,9 @@ public class EnemyTests
         GameRun run = new GameRun("Game").Frames(2);
         UnitData butler = Unit("butler").GetUnitData();
         AreaManager.Instance.PerformConnectToArea(butler, AreaManager.Instance.dictAreaData["great_hall"].dictConnectorData["entrance_hall_door"]);
+        run.Frames(1);
+        Unit("butler").gameObject.SetActive(false); // as when its area is put away and back
+        Unit("butler").gameObject.SetActive(true);
         run.Axis("Horizontal", 1, walk).Frames(caught ? 250 : 200);
 
         Assert.Equal(caught, run.Show().Contains("You were caught."));
@@ -145,6 +163,9 @@ public class EnemyTests
     public void DecibelCountsWalkingOnlyCloseByAndAnInteractableEmitterAtOnce()
     {
         GameRun run = new GameRun("Game").Frames(50);
+        Unit("butler").RemoveSensor();
+        run.Frames(1);
+        Assert.Null(Unit("butler").transform.Find("Sensor"));
         int heard = 0;
         Unit("warden").GetComponent<Decibel>().OnEventDecibelThreshold += () => heard++;
         run.Axis("Horizontal", 1, 250).Axis("Horizontal", -1, 250);

@@ -34,15 +34,46 @@ public class RuleTests
         Assert.Equal("gallery great_hall entrance", Route("clock_room", "entrance"));
 
         // Another sector, held as AreaManager.SetUp holds a sector.
-        JSONObject exit = JSONUtilities.LoadJSON("Data/Sectors/sectors_exit");
-        foreach (JSONObject json in exit["areas"]) {
-            AreaData areaData = new AreaData();
-            areaData.Deserialize(json);
-            areaData.sector = exit["sector"].str;
-            areas[areaData.id] = areaData;
-        }
+        AddSector(JSONUtilities.LoadJSON("Data/Sectors/sectors_exit"));
         Assert.Equal("great_hall gallery clock_room road", Route("entrance", "road"));
         Assert.Equal("clock_room", Route("road", "clock_room"));
+    }
+
+    static void AddSector(JSONObject sector)
+    {
+        foreach (JSONObject json in sector["areas"]) {
+            AreaData areaData = new AreaData();
+            areaData.Deserialize(json);
+            areaData.sector = sector["sector"].str;
+            areas[areaData.id] = areaData;
+        }
+    }
+
+    // A sector of areas "id floor target target*..." (* a door locked by an item)
+    static void AddSector(string sector, params string[] areaLines)
+    {
+        AddSector(new JSONObject("{\"sector\": \"" + sector + "\", \"areas\": [" + string.Join(", ", areaLines.Select(line => {
+            string[] words = line.Split(' ');
+            return "{\"id\": \"" + words[0] + "\", \"floor\": " + words[1] + ", \"dictConnectorData\": [" + string.Join(", ", words.Skip(2).Select(target =>
+                "{\"id\": \"" + target + "\", \"targetArea\": \"" + target.TrimEnd('*') + "\"" + (target.EndsWith("*") ? ", \"item\": \"key\"" : "") + "}")) + "]}";
+        })) + "]}"));
+    }
+
+    [Fact]
+    public void RoutesWalkEveryAreaBetweenClimbOnlyFreeStairsAndLeaveADeadEndSector()
+    {
+        new GameRun("Game").Frames(2).AssertNoException();
+        areas = AreaManager.Instance.dictAreaData;
+        areas.Clear();
+        AddSector("one", "a1 0 a2 x1", "a2 0 a1 a3", "a3 0 a2 a4", "a4 0 a3 b1*", "b1 1 a4*");
+        AddSector("two", "x1 0 a1 y1 z1");
+        AddSector("three", "y1 0 x1");
+        AddSector("four", "z1 0 x1 w1");
+        AddSector("five", "w1 0 z1");
+
+        Assert.Equal("a2 a3 a4", Route("a1", "a4"));
+        Assert.Equal("a2 a3 a4 b1", Route("a1", "b1")); // no free stair up: through the locked one, as through a locked door
+        Assert.Equal("x1 z1 w1", Route("a1", "w1")); // sector three leads nowhere
     }
 
     [Fact]
@@ -98,5 +129,13 @@ public class RuleTests
         clea.GetStat("itemSlots").f = 2;
         Assert.Equal(CombineManager.SPLIT_FAIL_NO_SPACE, CombineManager.Instance.Split(clea, items["spyglass"]));
         Assert.Equal("candle spyglass", Owned());
+        UnitItemsManager.Instance.GiveItem(clea, items["lens"]);
+        Assert.Equal("candle spyglass", Owned());
+
+        // A unit in no area takes an item all the same.
+        UnitData stranger = new UnitData();
+        stranger.Deserialize(new JSONObject(@"[{""n"": ""id"", ""s"": ""stranger""}, {""n"": ""itemSlots"", ""f"": 1}]"));
+        UnitItemsManager.Instance.GiveItem(stranger, items["lens"]);
+        Assert.Equal(new[] { items["lens"] }, UnitItemsManager.Instance.GetUnitItems(stranger));
     }
 }
