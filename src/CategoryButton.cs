@@ -35,7 +35,7 @@ public class CategoryButton : CodexButton
             return false;
         }
 
-        foreach (EntryData entryData in categoryData.entryDataList)
+        foreach (EntryData entryData in categoryData.entryDataList ?? new List<EntryData>())
         {
             if (! entryData.read && entryData.unlocked)
             {
@@ -56,7 +56,7 @@ public class CategoryButton : CodexButton
 
     bool DetermineCategoryEntriesAllRead(CategoryData categoryData)
     {
-        foreach (EntryData entryData in categoryData.entryDataList)
+        foreach (EntryData entryData in categoryData.entryDataList ?? new List<EntryData>())
         {
             if (!entryData.read && entryData.unlocked)
             {

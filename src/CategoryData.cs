@@ -73,7 +73,7 @@ public class CategoryData
             list = new List<EntryData>();
         }
 
-        list.AddRange(entryDataList);
+        list.AddRange(entryDataList ?? new List<EntryData>());
 
         foreach (CategoryData categoryData in categoryDataList)
         {

@@ -36,7 +36,7 @@ public class CodexButton : LockButton
         button.onClick.AddListener(HandleClick);
     }
 
-    void OnDestroy()
+    void OnDisable()
     {
         if (button != null)
         {

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 
@@ -77,7 +78,7 @@ public class FadeTextMesh : MonoBehaviour
 
 		if (textMeshProUGUI != null)
 		{
-			if (textInfo.characterCount == textMeshProUGUI.text.Length)
+			if (textInfo.characterCount == Regex.Replace(textMeshProUGUI.text, "</?[a-zA-Z#][^<>]*>", string.Empty).Length)
 			{
 				needAnimation = false;
 
@@ -87,7 +88,7 @@ public class FadeTextMesh : MonoBehaviour
 
 		if (textMeshPro != null)
 		{
-			if (textInfo.characterCount == textMeshPro.text.Length)
+			if (textInfo.characterCount == Regex.Replace(textMeshPro.text, "</?[a-zA-Z#][^<>]*>", string.Empty).Length)
 			{
 				needAnimation = false;
 
@@ -168,6 +169,7 @@ public class FadeTextMesh : MonoBehaviour
 		}
 
 		HideAll();
+		StopAllCoroutines();
 		needAnimation = true;
 	}
 

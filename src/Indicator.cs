@@ -51,6 +51,12 @@ public class Indicator : MonoBehaviour
     {
         removing = true;
 
+        if (spriteAnimator == null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+
         spriteAnimator.MoveYTo(startY, animateTime);
         spriteAnimator.RotateYTo(90, animateTime);
         spriteAnimator.ScaleTo(0, animateTime);

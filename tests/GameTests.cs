@@ -89,6 +89,20 @@ public class GameTests
     }
 
     [Fact]
+    public void IndicatorWithNoSpriteOfItsNameGoesWhenRemoved()
+    {
+        GameRun run = Calm();
+        GameObject go = new GameObject("Indicator");
+        go.AddComponent<SpriteRenderer>();
+        Indicator indicator = go.AddComponent<Indicator>();
+        indicator.SetUp("none", U("clea").GetComponent<BoxCollider2D>(), 0);
+        indicator.Remove();
+        run.Frames(30);
+        Assert.True(indicator == null);
+        run.AssertNoException();
+    }
+
+    [Fact]
     public void CancelPausesTheGameResumeGoesOnAndExitLoadsTheMenu()
     {
         GameRun run = new GameRun("Game").Frames(20).Press("Cancel").Frames(20);

@@ -107,6 +107,17 @@ public class InterfaceTests
     }
 
     [Fact]
+    public void HighlightPanelTypesATextWithRichTextTags()
+    {
+        GameRun run = new GameRun("Game").Frames(5);
+        Object.FindObjectOfType<PauseMenuHandler>().Lose();
+        run.Frames(120);
+        Object.FindObjectOfType<TextHighlightPanel>().SetText("<b>Run.</b>");
+        Assert.Contains("Text  \"Run.\"", run.Frames(100).Show());
+        run.AssertNoException();
+    }
+
+    [Fact]
     public void OverlayDarkensWhileAPopupShowsAndClearsWhenAllAreHidden()
     {
         GameRun run = Options().Slide("MasterVolumeSlider", 0.3f).Click("BackButton").Frames(2);

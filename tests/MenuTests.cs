@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -171,6 +172,33 @@ public class MenuTests
         Assert.True(CodexManager.Instance.GetEntryData("Attic").unlocked);
         Assert.True(CodexManager.Instance.GetEntryData("Manor").read);
         Assert.False(CodexManager.Instance.GetEntryData("Moth").unlocked);
+        run.AssertNoException();
+    }
+
+    [Fact]
+    public void CodexCategoryWithNoEntryListShowsAndOpens()
+    {
+        GameRun run = MainMenu();
+        Assert.NotNull(CodexManager.Instance); // loads the codex
+        CodexGlobals.rootCategoryData.categoryDataList[0].categoryDataList.Add(new CategoryData { name = "family", categoryDataList = new List<CategoryData>() });
+        Assert.Contains("Text  \"People\"\n              Alert", Codex(run, "CodexButton"));
+        Assert.Contains("Text  \"Mark all as read\"", run.Show());
+        Assert.Contains("Text  \"\"\n              Lock", Codex(run, "CodexButton(Clone)#1"));
+        Assert.Contains("Text  \"Clea\"", run.Show());
+        run.AssertNoException();
+    }
+
+    [Fact]
+    public void CodexButtonTurnedOffAndOnAgainAnswersAClickOnce()
+    {
+        GameRun run = MainMenu().Click("CodexButton").Frames(60);
+        CategoryButton people = Host.FindActive("CodexButton(Clone)#1").GetComponent<CategoryButton>();
+        int clicks = 0;
+        people.OnEventClick += value => clicks++;
+        people.gameObject.SetActive(false);
+        people.gameObject.SetActive(true);
+        run.Click("CodexButton(Clone)#1");
+        Assert.Equal(1, clicks);
         run.AssertNoException();
     }
 
