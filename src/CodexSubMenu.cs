@@ -36,6 +36,7 @@ public class CodexSubMenu : BackSubMenu {
   private void SetCategoryData(CategoryData categoryData) {
     if (categoryDataPanel != null) {
       categoryDataPanel.OnEventSetCategoryData -= SetCategoryData;
+      categoryDataPanel.OnEventSetEntryData -= SetEntryData;
       categoryDataPanel.OnEventAllRead -= HandleEventAllRead;
       categoryDataPanel.Hide(false, true);
     }

@@ -63,7 +63,7 @@ public class InventoryManager : Manager
 
             if (inventory.GetInventoryOptions().GetItemData() == null)
             {
-                DestroyInventory();
+                DestroyInventory(false);
             }
             else
             {

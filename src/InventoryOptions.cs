@@ -83,7 +83,7 @@ public class InventoryOptions : MonoBehaviour
 
         splitButton.interactable = (splitResult == "splitSuccess");
 
-        combineButton.interactable = (UnitItemsManager.Instance.GetUnitItems(unitData).Count > 1);
+        combineButton.interactable = (itemData != null && UnitItemsManager.Instance.GetUnitItems(unitData).Count > 1);
     }
 
     public ItemData GetItemData()

@@ -198,6 +198,7 @@ public class OptionsSubMenu : BackSubMenu {
     musicVolumeSlider.interactable = !value;
     sfxVolumeSlider.interactable = !value;
     voiceVolumeSlider.interactable = !value;
+    textScrollSpeedSlider.GetSlider().interactable = !value;
   } // SetApplyChangesPanel ()
 
   /**

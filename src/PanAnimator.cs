@@ -49,7 +49,7 @@ public class PanAnimator : UIAnimator
 	{
 		if (reverse)
 		{
-			UIUtilities.SetPosition(gameObject, -hidePos.x, -hidePos.y);
+			UIUtilities.SetPosition(gameObject, 2 * showPos.x - hidePos.x, 2 * showPos.y - hidePos.y);
 		}
 		else
 		{
@@ -64,7 +64,7 @@ public class PanAnimator : UIAnimator
 	{
 		if (reverse)
 		{
-			MoveTo(-hidePos.x, -hidePos.y, time);
+			MoveTo(2 * showPos.x - hidePos.x, 2 * showPos.y - hidePos.y, time);
 		}
 		else
 		{

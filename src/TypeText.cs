@@ -43,9 +43,9 @@ public class TypeText : MonoBehaviour {
 	}
 
 	public void SetText(string value, bool allowDuplicates = false) {
-		StopAllCoroutines();
 		string[] newText = new string[1] { value };
-		if (newText == textToShow && !allowDuplicates) return;
+		if (textToShow != null && newText[0] == textToShow[0] && !allowDuplicates) return;
+		StopAllCoroutines();
 		textToShow = newText;
 		if (ConfigGlobals.Instance.GetConfig(UIConfigs.TYPE_SPEED).f == 1) {
 			text.text = textToShow[0].Substring(0, textToShow[0].Length);

@@ -46,7 +46,7 @@ public class UIUtilities : MonoBehaviour {
 		Vector3 v = rectObj.localPosition;
 		v.x = x;
 		v.y = y;
-		rectObj.anchoredPosition = v;
+		rectObj.localPosition = v;
 	}
 
 	public static void SetAlpha(Image image, float value) {
