@@ -49,14 +49,16 @@ public class RuleTests
         }
     }
 
-    // A sector of areas "id floor target target*..." (* a door locked by an item)
+    // Areas "id floor target target*..." of a sector (* a door locked by an item)
     static void AddSector(string sector, params string[] areaLines)
     {
-        AddSector(new JSONObject("{\"sector\": \"" + sector + "\", \"areas\": [" + string.Join(", ", areaLines.Select(line => {
-            string[] words = line.Split(' ');
-            return "{\"id\": \"" + words[0] + "\", \"floor\": " + words[1] + ", \"dictConnectorData\": [" + string.Join(", ", words.Skip(2).Select(target =>
-                "{\"id\": \"" + target + "\", \"targetArea\": \"" + target.TrimEnd('*') + "\"" + (target.EndsWith("*") ? ", \"item\": \"key\"" : "") + "}")) + "]}";
-        })) + "]}"));
+        foreach (string[] words in areaLines.Select(line => line.Split(' '))) {
+            AreaData areaData = new AreaData { id = words[0], sector = sector, floor = int.Parse(words[1]), dictConnectorData = new Dictionary<string, ConnectorData>() };
+            foreach (string target in words.Skip(2)) {
+                areaData.dictConnectorData[target] = new ConnectorData { id = target, targetArea = target.TrimEnd('*'), item = target.EndsWith("*") ? "key" : null };
+            }
+            areas[areaData.id] = areaData;
+        }
     }
 
     [Fact]
