@@ -26,7 +26,7 @@ public class Area : MonoBehaviour
 		{
 			return;
 		}
-		this.bounds = base.transform.Find("Background/Box/BackWall").GetComponent<TiledSpriteRenderer>().size;
+		this.bounds = base.transform.Find("Background/Box/BackWall").GetComponent<SpriteRenderer>().size;
 		this.unitsTransform = SpriteUtilities.CreateLayer("Units", base.transform);
 		SpriteUtilities.CreateLayer("Items", base.transform);
 	}
