@@ -207,10 +207,10 @@ public static class Scenes
                 if (skeleton != null && skeleton.AnimationState.GetCurrent(0) != null)
                 {
                     builder.Append(" anim=" + skeleton.AnimationState.GetCurrent(0).Animation.Name);
-                    for (int track = 1; track <= 4; track++) // face (brows, eyes, mouth) and pose
+                    for (int track = SpineUnit.TRACK_BROWS; track <= SpineUnit.TRACK_POSE; track++) // face (brows, eyes, mouth) and pose
                     {
                         Spine.TrackEntry entry = skeleton.AnimationState.GetCurrent(track);
-                        builder.Append(entry == null ? "" : (track == 1 ? " face=" : track == 4 ? " pose=" : "/") + entry.Animation.Name);
+                        builder.Append(entry == null ? "" : (track == SpineUnit.TRACK_BROWS ? " face=" : track == SpineUnit.TRACK_POSE ? " pose=" : "/") + entry.Animation.Name);
                     }
                 }
                 builder.Append(unit.transform.localScale.x < 0 ? " facing left" : " facing right");

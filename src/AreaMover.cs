@@ -275,7 +275,7 @@ public class AreaMover : SpineEventHandler {
     protected virtual void AddTargetMover(Vector3 pos) {
         if(moving || connector != null) return;
         moving = true;
-        pos.y = -2147483648f;
+        pos.y = int.MinValue;
         unit.AddTargetMover(pos, speedModifier);
         spineUnit.SetAnimation("walk", true);
     }

@@ -86,7 +86,7 @@ public class Spiner : MonoBehaviour
             {
                 if (ex.ToString().Contains("mouth"))
                 {
-                    SetAnimation("mouth_open_neutral", true, 3);
+                    SetAnimation("mouth_open_neutral", true, SpineUnit.TRACK_MOUTH);
                 }
             }
 
