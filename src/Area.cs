@@ -59,7 +59,7 @@ public class Area : MonoBehaviour
 	private void CreateConnectors() {
         this.connectors = new List<Connector>(); 
         foreach (GameObject gameObject in this.GetGameObjectsWithTag("connector")) { 
-            if (StatusGlobals.Instance.status == "narrative") { 
+            if (StatusGlobals.Instance.status == StatusGlobals.NARRATIVE) { 
                 SpriteUtilities.SetDepth(gameObject, 12f); 
             } else { 
                 this.CreateConnector(gameObject.AddComponent<Connector>()); 
@@ -243,7 +243,7 @@ public class Area : MonoBehaviour
         if (this.units == null) { 
             return; 
         } 
-        if (StatusGlobals.Instance.status == "narrative") { 
+        if (StatusGlobals.Instance.status == StatusGlobals.NARRATIVE) { 
             return; 
         } 
         bool flag = false; 

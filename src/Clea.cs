@@ -18,7 +18,7 @@ public class Clea : MonoBehaviour {
     private float dissipationValue = 1f;
 	private void Awake()
 	{
-		if (StatusGlobals.Instance.status == "narrative")
+		if (StatusGlobals.Instance.status == StatusGlobals.NARRATIVE)
 		{
 			return;
 		}
@@ -43,7 +43,7 @@ public class Clea : MonoBehaviour {
 
 	private void FixedUpdate()
 	{
-		if (StatusGlobals.Instance.status == "narrative")
+		if (StatusGlobals.Instance.status == StatusGlobals.NARRATIVE)
 		{
 			return;
 		}

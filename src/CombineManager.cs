@@ -67,7 +67,7 @@ public class CombineManager : Manager
 
             if (combineData.result == itemData.GetString("id"))
             {
-                int spaceAvailable = unitData.GetInt("itemSlots") - UnitItemsManager.Instance.GetUnitItems(unitData).Count;
+                int spaceAvailable = unitData.GetInt(InventoryEnums.ITEM_SLOTS) - UnitItemsManager.Instance.GetUnitItems(unitData).Count;
 
                 // Remove the combined item from the player, and the given items from the mix.
                 if (!tryOnly)

@@ -54,14 +54,14 @@ public class Decibel : MonoBehaviour {
         float runDistance = 50;
         float distance = SpriteUtilities.GetDistance(gameObject, targetUnit.gameObject);
         switch(targetUnit.GetComponent<SpineUnit>().GetMoverState()) {
-            case "walk":
+            case MoverStates.WALK:
                 if(routeDistance <= 0) {
                     if(distance < walkDistance) {
                         RaiseDecibel(decibel);
                     }
                 }
                 break;
-            case "run":
+            case MoverStates.RUN:
                 if (routeDistance == 1 || routeDistance == 2) {
                     if (distance < runDistance) {
                         RaiseDecibel(decibel);

@@ -151,7 +151,7 @@ public class FadeTextMesh : MonoBehaviour
 
 		if (ConfigGlobals.Instance != null)
 		{
-			delay = 1f - ConfigGlobals.Instance.GetConfig("typeSpeed").f;
+			delay = 1f - ConfigGlobals.Instance.GetConfig(UIConfigs.TYPE_SPEED).f;
 		}
 		else
 		{

@@ -12,7 +12,7 @@ public class FontSizeManager : Manager {
 				_me = FindObjectOfType<FontSizeManager>();
 				_me.dictLanguagesSmallest = new Dictionary<string, int>();
 				_me.dictLanguagesLargest = new Dictionary<string, int>();
-				_me.AddLanguage("english", 5, 100);
+				_me.AddLanguage(Languages.ENGLISH, 5, 100);
 			}
 			return _me;
 		}

@@ -69,21 +69,21 @@ public class Inventory : SpriteComponent
 
         result = CombineManager.Instance.Split(unitData, itemData, false);
 
-        if (result != "splitSuccess")
+        if (result != CombineManager.SPLIT_SUCCESS)
         {
             Audio.Instance.PlaySFX("UI/button_cancel");
         }
 
         switch (result)
         {
-            case "splitSuccess":
+            case CombineManager.SPLIT_SUCCESS:
                 Audio.Instance.PlaySFX("UI/button_click");
                 inventoryOptions.Cancel();
                 break;
-            case "splitFail":
+            case CombineManager.SPLIT_FAIL:
                 SetText("inventory_split_fail");
                 break;
-            case "splitFailNoSpace":
+            case CombineManager.SPLIT_FAIL_NO_SPACE:
                 SetText("inventory_split_no_space_fail");
                 break;
         }
@@ -223,8 +223,8 @@ public class Inventory : SpriteComponent
         }
 
         overlayUIAnimator.FadeIn(0.5f, true);
-        leftPanelPanAnimator.SetUp("right", Screen.width, true);
-        rightPanelPanAnimator.SetUp("left", Screen.width, true);
+        leftPanelPanAnimator.SetUp(Directions.RIGHT, Screen.width, true);
+        rightPanelPanAnimator.SetUp(Directions.LEFT, Screen.width, true);
 
         HoverFirstItemSlot();
     }
@@ -274,7 +274,7 @@ public class Inventory : SpriteComponent
 
         itemSlots = new List<ItemSlot>();
 
-        for (int i = 0; i < unitData.GetInt("itemSlots"); i++)
+        for (int i = 0; i < unitData.GetInt(InventoryEnums.ITEM_SLOTS); i++)
         {
             GameObject itemSlotGo;
 

@@ -81,7 +81,7 @@ public class InventoryOptions : MonoBehaviour
 
         splitResult = CombineManager.Instance.Split(unitData, itemData, true);
 
-        splitButton.interactable = (splitResult == "splitSuccess");
+        splitButton.interactable = (splitResult == CombineManager.SPLIT_SUCCESS);
 
         combineButton.interactable = (itemData != null && UnitItemsManager.Instance.GetUnitItems(unitData).Count > 1);
     }

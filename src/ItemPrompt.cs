@@ -174,6 +174,6 @@ public class ItemPrompt : FirstObject
             return false;
         }
 
-        return UnitItemsManager.Instance.GetUnitItems(unitData).Count < unitData.GetInt("itemSlots");
+        return UnitItemsManager.Instance.GetUnitItems(unitData).Count < unitData.GetInt(InventoryEnums.ITEM_SLOTS);
     }
 }

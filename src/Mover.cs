@@ -9,19 +9,19 @@ public class Mover : MonoBehaviour {
 
 	public void SetSpeed(float value) {
 		defaultSpeed = value;
-		SetMoverState("walk");
+		SetMoverState(MoverStates.WALK);
 	}
 
 	public void SetMoverState(string value) {
 		moverState = value;
 		switch (moverState) {
-			case "walk":
+			case MoverStates.WALK:
 				speed = defaultSpeed;
 				break;
-			case "sneak":
+			case MoverStates.SNEAK:
 				speed = defaultSpeed * 0.5f;
 				break;
-			case "run":
+			case MoverStates.RUN:
 				speed = defaultSpeed * 1.75f;
 				break;
 		}

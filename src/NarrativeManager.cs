@@ -414,7 +414,7 @@ public class NarrativeManager : SaveLoadManager
 	
 	private void HandleEventPanComplete()
 	{
-		if (StatusGlobals.Instance.status == "narrative")
+		if (StatusGlobals.Instance.status == StatusGlobals.NARRATIVE)
 		{
 			PerformStageDirections();
 		}

@@ -222,7 +222,7 @@ public class OptionsSubMenu : BackSubMenu {
     ConfigGlobals.Instance.GetConfig("sfxVolume").f = startSfxVolumeValue;
     ConfigGlobals.Instance.GetConfig("voiceVolume").f = startVoiceVolumeValue;
 
-    ConfigGlobals.Instance.GetConfig("typeSpeed").f = startTextScrollSpeedValue;
+    ConfigGlobals.Instance.GetConfig(UIConfigs.TYPE_SPEED).f = startTextScrollSpeedValue;
 
     ConfigManager.Instance.Save();
     UpdateValues();
@@ -235,7 +235,7 @@ public class OptionsSubMenu : BackSubMenu {
     sfxVolumeSlider.value = ConfigGlobals.Instance.GetConfig("sfxVolume").f;
     voiceVolumeSlider.value = ConfigGlobals.Instance.GetConfig("voiceVolume").f;
 
-    textScrollSpeedSlider.GetSlider().value = ConfigGlobals.Instance.GetConfig("typeSpeed").f;
+    textScrollSpeedSlider.GetSlider().value = ConfigGlobals.Instance.GetConfig(UIConfigs.TYPE_SPEED).f;
     textScrollSpeedSlider.UpdateSliderValue();
   } // UpdateValues ()
 
@@ -264,6 +264,6 @@ public class OptionsSubMenu : BackSubMenu {
     startSfxVolumeValue = ConfigGlobals.Instance.GetConfig("sfxVolume").f;
     startVoiceVolumeValue = ConfigGlobals.Instance.GetConfig("voiceVolume").f;
 
-    startTextScrollSpeedValue = ConfigGlobals.Instance.GetConfig("typeSpeed").f;
+    startTextScrollSpeedValue = ConfigGlobals.Instance.GetConfig(UIConfigs.TYPE_SPEED).f;
   } // StoreStartValues ()
 } // OptionsSubMenu

@@ -25,16 +25,16 @@ public class PanAnimator : UIAnimator
 
 		switch (direction)
 		{
-			case "up":
+			case Directions.UP:
 				hidePos.y -= distance;
 				break;
-			case "down":
+			case Directions.DOWN:
 				hidePos.y += distance;
 				break;
-			case "left":
+			case Directions.LEFT:
 				hidePos.x += distance;
 				break;
-			case "right":
+			case Directions.RIGHT:
 				hidePos.x -= distance;
 				break;
 		}

@@ -40,13 +40,13 @@ public class Player : Mover {
 	void DetermineMoverState() {
 		if (blocked) return;
 		if (Input.GetButton("Sneak")) {
-			SetMoverState("sneak");
+			SetMoverState(MoverStates.SNEAK);
 			return;
 		}
 		if (Input.GetButton("Run")) {
-			SetMoverState("run");
+			SetMoverState(MoverStates.RUN);
 			return;
 		}
-		SetMoverState("walk");
+		SetMoverState(MoverStates.WALK);
 	}
 }

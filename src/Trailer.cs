@@ -49,14 +49,14 @@ public class Trailer : Mover {
 	void DetermineMoverState() {
 		if (target.GetComponent<Player>() != null) {
 			if (Input.GetButton("Sneak")) {
-				SetMoverState("sneak");
+				SetMoverState(MoverStates.SNEAK);
 				return;
 			}
 			if (Input.GetButton("Run")) {
-				SetMoverState("run");
+				SetMoverState(MoverStates.RUN);
 				return;
 			}
 		}
-		SetMoverState("walk");
+		SetMoverState(MoverStates.WALK);
 	}
 }

@@ -55,7 +55,7 @@ public class Unit : MonoBehaviour {
 	}
 
 	public void AddPlayer(float speedModifier = 1) {
-		if (StatusGlobals.Instance.status == "narrative") return;
+		if (StatusGlobals.Instance.status == StatusGlobals.NARRATIVE) return;
 		if (GetComponent<Player>() != null) return;
 		Player player = gameObject.AddComponent<Player>();
 		player.SetSpeed(unitData.GetFloat(Stats.SPEED) * speedModifier);
@@ -88,7 +88,7 @@ public class Unit : MonoBehaviour {
 	}
 
 	public void AddTrailer(Unit unit, float speedModifier = 1) {
-		if (StatusGlobals.Instance.status == "narrative") return;
+		if (StatusGlobals.Instance.status == StatusGlobals.NARRATIVE) return;
 		if (GetComponent<Trailer>() != null) return;
 		Trailer unitTrailer = gameObject.AddComponent<Trailer>();
 		unitTrailer.SetTarget(unit);

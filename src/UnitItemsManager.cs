@@ -72,7 +72,7 @@ public class UnitItemsManager : Manager
             dictUnitItems[unitData] = new List<ItemData>();
         }
 
-        if (dictUnitItems[unitData].Count >= unitData.GetInt("itemSlots"))
+        if (dictUnitItems[unitData].Count >= unitData.GetInt(InventoryEnums.ITEM_SLOTS))
         {
             return;
         }

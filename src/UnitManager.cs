@@ -80,7 +80,7 @@ public class UnitManager : Manager
         Unit unit = me.AddComponent<Unit>();
         unit.SetUnitData(unitData);
 
-        if (StatusGlobals.Instance.status != "narrative")
+        if (StatusGlobals.Instance.status != StatusGlobals.NARRATIVE)
         {
             if (unitData.GetBool("player"))
             {
