@@ -27,7 +27,7 @@ public class InventoryOptions : MonoBehaviour
 	public event EventUse OnEventUse;
 
 	public delegate void EventDrop(ItemData itemData);
-	public event EventUse OnEventDrop;
+	public event EventDrop OnEventDrop;
 
 
 	//===============
