@@ -58,11 +58,11 @@ public class Area : MonoBehaviour
 
 	private void CreateConnectors() {
         this.connectors = new List<Connector>(); 
-        foreach (GameObject gameObject in this.GetGameObjectsWithTag("connector")) { 
+        foreach (GameObject connectorObject in this.GetGameObjectsWithTag("connector")) { 
             if (StatusGlobals.Instance.status == StatusGlobals.NARRATIVE) { 
-                SpriteUtilities.SetDepth(gameObject, 12f); 
+                SpriteUtilities.SetDepth(connectorObject, 12f); 
             } else { 
-                this.CreateConnector(gameObject.AddComponent<Connector>()); 
+                this.CreateConnector(connectorObject.AddComponent<Connector>()); 
             } 
         } 
     }
@@ -70,11 +70,11 @@ public class Area : MonoBehaviour
 	private List<GameObject> GetGameObjectsWithTag(string tag)
 	{
 		List<GameObject> list = new List<GameObject>();
-		foreach (Transform transform in base.gameObject.GetComponentsInChildren<Transform>())
+		foreach (Transform child in base.gameObject.GetComponentsInChildren<Transform>())
 		{
-			if (transform.gameObject.tag == tag)
+			if (child.gameObject.tag == tag)
 			{
-				list.Add(transform.gameObject);
+				list.Add(child.gameObject);
 			}
 		}
 		return list;
@@ -132,9 +132,9 @@ public class Area : MonoBehaviour
 	private void CreateShelters()
 	{
 		this.shelters = new List<Shelter>();
-		foreach (GameObject gameObject in this.GetGameObjectsWithTag("shelter"))
+		foreach (GameObject shelterObject in this.GetGameObjectsWithTag("shelter"))
 		{
-			this.CreateShelter(gameObject.AddComponent<Shelter>());
+			this.CreateShelter(shelterObject.AddComponent<Shelter>());
 		}
 	}
 
@@ -172,14 +172,14 @@ public class Area : MonoBehaviour
 	public GameObject CreateUnit(UnitData unitData)
 	{
 		AreaManager.Instance.SetDictUnitDataAreaData(unitData, this.areaData);
-		GameObject gameObject = UnitManager.Instance.CreateUnit(unitData);
-		if (gameObject == null)
+		GameObject unitObject = UnitManager.Instance.CreateUnit(unitData);
+		if (unitObject == null)
 		{
 			return null;
 		}
-		this.units.Add(gameObject.GetComponent<Unit>());
+		this.units.Add(unitObject.GetComponent<Unit>());
 		this.Refresh();
-		return gameObject;
+		return unitObject;
 	}
 
 	public void RemoveUnit(Unit unit)
@@ -201,9 +201,9 @@ public class Area : MonoBehaviour
 
 	private void CreateItems() {
         this.items = new List<Item>(); 
-        foreach (string text in this.areaData.items) { 
-            if (ItemManager.Instance.dictItemData.ContainsKey(text)) { 
-                ItemData itemData = ItemManager.Instance.dictItemData[text]; 
+        foreach (string id in this.areaData.items) { 
+            if (ItemManager.Instance.dictItemData.ContainsKey(id)) { 
+                ItemData itemData = ItemManager.Instance.dictItemData[id]; 
                 if (ItemManager.Instance.GetAreasMatch(itemData, this.areaData)) { 
                     if (!UnitItemsManager.Instance.GetItemOwned(itemData)) { 
                         this.CreateItem(itemData); 
@@ -215,13 +215,13 @@ public class Area : MonoBehaviour
 	
 	private GameObject CreateItem(ItemData itemData)
 	{
-		GameObject gameObject = ItemManager.Instance.SpawnItem(itemData, this.areaData);
-		if (gameObject == null)
+		GameObject itemObject = ItemManager.Instance.SpawnItem(itemData, this.areaData);
+		if (itemObject == null)
 		{
 			return null;
 		}
-		this.items.Add(gameObject.GetComponent<Item>());
-		return gameObject;
+		this.items.Add(itemObject.GetComponent<Item>());
+		return itemObject;
 	}
 
 	private void OnDestroy()
@@ -246,14 +246,14 @@ public class Area : MonoBehaviour
         if (StatusGlobals.Instance.status == StatusGlobals.NARRATIVE) { 
             return; 
         } 
-        bool flag = false; 
+        bool playerInArea = false; 
         foreach (Unit unit in this.units) { 
             if (unit.gameObject.GetComponent<Player>() != null) { 
-                flag = true; 
+                playerInArea = true; 
                 break; 
             } 
         } 
-        if (flag) { 
+        if (playerInArea) { 
             if (PeekManager.Instance.GetPeekArea() == null) { 
                 SpriteUtilities.SetPosition(base.gameObject, 0f, 0f); 
             } 

@@ -85,28 +85,28 @@ public class AreaData
 
 	private void DeserializeItems(JSONObject jsonObject)
 	{
-		foreach (JSONObject jsonobject in jsonObject)
+		foreach (JSONObject itemJsonObj in jsonObject)
 		{
-			this.items.Add(jsonobject.str);
+			this.items.Add(itemJsonObj.str);
 		}
 	}
 
 	private void DeserializeAreaUnitDataList(JSONObject jsonObject)
 	{
-		foreach (JSONObject jsonObject2 in jsonObject)
+		foreach (JSONObject areaUnitJsonObj in jsonObject)
 		{
 			AreaUnitData areaUnitData = new AreaUnitData();
-			areaUnitData.Deserialize(jsonObject2);
+			areaUnitData.Deserialize(areaUnitJsonObj);
 			this.areaUnitDataList.Add(areaUnitData);
 		}
 	}
 
 	private void DeserializeDictConnectorData(JSONObject jsonObject)
 	{
-		foreach (JSONObject jsonObject2 in jsonObject)
+		foreach (JSONObject connectorJsonObj in jsonObject)
 		{
 			ConnectorData connectorData = new ConnectorData();
-			connectorData.Deserialize(jsonObject2);
+			connectorData.Deserialize(connectorJsonObj);
 			this.dictConnectorData[connectorData.id] = connectorData;
 		}
 	}

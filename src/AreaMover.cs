@@ -187,9 +187,9 @@ public class AreaMover : SpineEventHandler {
         List<AreaData> validTargetAreaData = new List<AreaData>();
         foreach(KeyValuePair<string, ConnectorData> entry in unitAreaData.dictConnectorData) {
             if(string.IsNullOrEmpty(entry.Value.item)) {
-                AreaData unitAreaData_ = AreaManager.Instance.dictAreaData[entry.Value.targetArea];
-                if (unitAreaData_.sector == unitAreaData.sector) {
-                    validTargetAreaData.Add(unitAreaData_);
+                AreaData targetAreaData = AreaManager.Instance.dictAreaData[entry.Value.targetArea];
+                if (targetAreaData.sector == unitAreaData.sector) {
+                    validTargetAreaData.Add(targetAreaData);
                 }
             }
         }

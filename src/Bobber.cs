@@ -17,27 +17,27 @@ public class Bobber : MonoBehaviour
 
     private void FixedUpdate()
     {
-        float num = base.transform.localPosition.y;
+        float y = base.transform.localPosition.y;
         if (this.up)
         {
-            num += this.speed;
+            y += this.speed;
         }
         else
         {
-            num -= this.speed;
+            y -= this.speed;
         }
         
         if (this.up)
         {
-            if (num > this.defaultY)
+            if (y > this.defaultY)
             {
                 this.up = false;
             }
         }
-        else if (num < this.defaultY - this.distance)
+        else if (y < this.defaultY - this.distance)
         {
             this.up = true;
         }
-        SpriteUtilities.SetPosition(base.gameObject, base.transform.localPosition.x, num);
+        SpriteUtilities.SetPosition(base.gameObject, base.transform.localPosition.x, y);
     }
 }

@@ -48,12 +48,12 @@ public class ControlsDisplay : MonoBehaviour {
     }
 
     private void CreateControlsText(Transform transformValue, string keyId, string valueId, float percentage = 0.22f) {
-        GameObject gameObject = UIUtilities.CreatePrefab("Prefabs/UI/ControlText", transformValue);
-        gameObject.transform.Find("Image").GetComponent<LayoutElement>().minWidth = transformValue.GetComponent<RectTransform>().rect.width * percentage;
-        gameObject.transform.Find("Key").gameObject.AddComponent<Labeller>().id = keyId;
-        gameObject.transform.Find("Value").gameObject.AddComponent<Labeller>().id = valueId;
-        UIUtilities.AddFontSizeHandler(gameObject.transform.Find("Key").gameObject, 0f, 0.55f);
-        UIUtilities.AddFontSizeHandler(gameObject.transform.Find(":").gameObject, 0f, 0.55f);
-        UIUtilities.AddFontSizeHandler(gameObject.transform.Find("Value").gameObject, 0f, 0.55f);
+        GameObject controlText = UIUtilities.CreatePrefab("Prefabs/UI/ControlText", transformValue);
+        controlText.transform.Find("Image").GetComponent<LayoutElement>().minWidth = transformValue.GetComponent<RectTransform>().rect.width * percentage;
+        controlText.transform.Find("Key").gameObject.AddComponent<Labeller>().id = keyId;
+        controlText.transform.Find("Value").gameObject.AddComponent<Labeller>().id = valueId;
+        UIUtilities.AddFontSizeHandler(controlText.transform.Find("Key").gameObject, 0f, 0.55f);
+        UIUtilities.AddFontSizeHandler(controlText.transform.Find(":").gameObject, 0f, 0.55f);
+        UIUtilities.AddFontSizeHandler(controlText.transform.Find("Value").gameObject, 0f, 0.55f);
     }
 }

@@ -128,8 +128,8 @@ public class OptionsSubMenu : BackSubMenu {
       Object.Destroy(child.gameObject);
     }
 
-    GameObject gameObject = UIUtilities.CreatePrefab(sampleTextDirectory + "/SampleText", sampleTextHolder);
-    TypeText typeText = gameObject.GetComponent<TypeText>();
+    GameObject sampleText = UIUtilities.CreatePrefab(sampleTextDirectory + "/SampleText", sampleTextHolder);
+    TypeText typeText = sampleText.GetComponent<TypeText>();
     typeText.SetForceShow(true);
     typeText.SetText(text, true);
   } // CreateSampleText ()

@@ -84,22 +84,22 @@ public class RouteManager : Manager
                     if (newAreaDataList.Count > 0) {
                         newAreaDataList.RemoveAt(newAreaDataList.Count -1);
                     }
-                    List<AreaData> neMoveToFloor = DetermineRouteToFloor(fromAreaData, fromFloor - 1);
-                    foreach (var data in neMoveToFloor) {
+                    List<AreaData> routeToFloor = DetermineRouteToFloor(fromAreaData, fromFloor - 1);
+                    foreach (var data in routeToFloor) {
                         newAreaDataList.Add(data);
                     }
-                    fromAreaData = neMoveToFloor[neMoveToFloor.Count - 1];
+                    fromAreaData = routeToFloor[routeToFloor.Count - 1];
                 }
             } else {
                 for (; fromFloor < toAreaData.floor; fromFloor++) {
                     if (newAreaDataList.Count > 0) {
                         newAreaDataList.RemoveAt(newAreaDataList.Count -1);
                     }
-                    List<AreaData> neMoveToFloor = DetermineRouteToFloor(fromAreaData, fromFloor + 1);
-                    foreach (var data in neMoveToFloor) {
+                    List<AreaData> routeToFloor = DetermineRouteToFloor(fromAreaData, fromFloor + 1);
+                    foreach (var data in routeToFloor) {
                         newAreaDataList.Add(data);
                     }
-                    fromAreaData = neMoveToFloor[neMoveToFloor.Count - 1];
+                    fromAreaData = routeToFloor[routeToFloor.Count - 1];
                 }
             }
             DetermineLinkedRoutesOnSameFloor(newAreaDataList, fromAreaData, toAreaData);
@@ -352,14 +352,14 @@ public class RouteManager : Manager
         return null;
     }
 
-    private List<AreaData> DetermineAreaDataListWithSectorConnector(string sector0, string sector1)
+    private List<AreaData> DetermineAreaDataListWithSectorConnector(string fromSector, string toSector)
     {
         List<AreaData> areaDataList = new List<AreaData>();
 
         // Find eligible areas
         foreach (var areaData in AreaManager.Instance.dictAreaData) {
             AreaData tmpAreaData = areaData.Value;
-            if (tmpAreaData.sector != sector0) {
+            if (tmpAreaData.sector != fromSector) {
                 continue;
             }
             foreach (var connectorData in tmpAreaData.dictConnectorData) {
@@ -370,7 +370,7 @@ public class RouteManager : Manager
                 if (!AreaManager.Instance.dictAreaData.ContainsKey(tmpConnectorData.targetArea)) {
                     continue;
                 }
-                if (AreaManager.Instance.dictAreaData[tmpConnectorData.targetArea].sector == sector1) {
+                if (AreaManager.Instance.dictAreaData[tmpConnectorData.targetArea].sector == toSector) {
                     areaDataList.Add(tmpAreaData);
                 }
             }

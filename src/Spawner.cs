@@ -23,7 +23,7 @@ public class Spawner : MonoBehaviour
             {
                 break;
             }
-            UnitData unitData = UnitManager.Instance.dictUnitData[key];
+            UnitData spawnUnitData = UnitManager.Instance.dictUnitData[key];
             if (!AreaManager.Instance.dictAreaData.ContainsKey(this.unitData.GetStat("spawnAreas").l[i]))
             {
                 break;
@@ -34,7 +34,7 @@ public class Spawner : MonoBehaviour
                 break;
             }
             ConnectorData connectorData = areaData.dictConnectorData[this.unitData.GetStat("spawnConnectors").l[i]];
-            AreaManager.Instance.PerformConnectToArea(unitData, connectorData);
+            AreaManager.Instance.PerformConnectToArea(spawnUnitData, connectorData);
             this.spawnedUnit = UnitManager.Instance.dictUnits[key].gameObject;
             this.PlaySFXs(this.unitData.GetStat("spawnAreas").l[i]);
         }
@@ -55,10 +55,10 @@ public class Spawner : MonoBehaviour
         {
             return;
         }
-        AreaData areaData = AreaManager.Instance.dictUnitDataAreaData[UnitManager.Instance.player.GetComponent<Unit>().GetUnitData()];
-        AreaData areaData2 = AreaManager.Instance.dictAreaData[areaDataName];
+        AreaData playerAreaData = AreaManager.Instance.dictUnitDataAreaData[UnitManager.Instance.player.GetComponent<Unit>().GetUnitData()];
+        AreaData spawnAreaData = AreaManager.Instance.dictAreaData[areaDataName];
         float volumeDistance = 0f;
-        switch (RouteManager.Instance.DetermineClosestRoute(areaData, areaData2, false).Count)
+        switch (RouteManager.Instance.DetermineClosestRoute(playerAreaData, spawnAreaData, false).Count)
         {
             case 0:
                 volumeDistance = 1f;
