@@ -258,7 +258,7 @@ public class Area : MonoBehaviour
                 SpriteUtilities.SetPosition(base.gameObject, 0f, 0f); 
             } 
         } else { 
-            SpriteUtilities.SetPosition(base.gameObject, (float)Screen.width, (float)Screen.height); 
+            SpriteUtilities.SetPosition(base.gameObject, Screen.width, Screen.height); 
         }
     }
 }

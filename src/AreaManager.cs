@@ -297,11 +297,9 @@ public class AreaManager : Manager
             return dictAreas[value.id];
         }
         
-        AreaData areaData = value;
+        GameObject prefab = CreateAreaPrefab(value);
 
-        GameObject prefab = CreateAreaPrefab(areaData);
-
-        prefab.name = areaData.id;
+        prefab.name = value.id;
         Area area = prefab.AddComponent<Area>();
         dictAreas[value.id] = area;
 

@@ -71,8 +71,6 @@ public class Audio : MonoBehaviour
 
     private void AddAudio(string path)
     {
-        AudioClip clip = null;
-        audioList.TryGetValue(path, out clip);
         if (!audioList.ContainsKey(path)) {
             audioList.Add(path, Resources.Load<AudioClip>(path));
         }
@@ -193,7 +191,7 @@ public class Audio : MonoBehaviour
             foreach (var musicData in musicDataList) {
                 if (musicData.track == track) {
                     found = true;
-                    break;;
+                    break;
                 }
             }
             if (!found) {

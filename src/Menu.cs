@@ -52,7 +52,7 @@ public class Menu : MonoBehaviour {
 		overlay = UIUtilities.CreatePrefab(directory + "/Overlay", canvas);
 
 		if (overlay.GetComponent<Fader>() == null) {
-			overlay.gameObject.AddComponent<Fader>();
+			overlay.AddComponent<Fader>();
 		}
 
 		Fader fader = overlay.GetComponent<Fader>();
@@ -71,7 +71,7 @@ public class Menu : MonoBehaviour {
 	}
 
 	protected virtual void CloseMenu() {
-		Destroy(overlay.gameObject);
+		Destroy(overlay);
 		overlay = null;
 
 		ClearSubMenus();

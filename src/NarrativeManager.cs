@@ -384,7 +384,7 @@ public class NarrativeManager : SaveLoadManager
 		
 		if (!DataUtilities.GetVectorNull(cameraData.position))
 		{ // perform camera moves first
-			Vector2 position = (Vector2)Camera.main.transform.localPosition;
+			Vector2 position = Camera.main.transform.localPosition;
 			if (cameraData.position.x != int.MinValue)
 			{
 				position.x = cameraData.position.x;

@@ -32,7 +32,7 @@ public class SpriteUtilities : MonoBehaviour
 		Color c = spriteRenderer.color;
 		c.a = value;
 
-		spriteRenderer.GetComponent<SpriteRenderer>().color = c;
+		spriteRenderer.color = c;
 	}
 
 	public static void SetColor(GameObject obj, string value)

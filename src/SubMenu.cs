@@ -98,7 +98,7 @@ public class SubMenu : FirstObject {
 	protected void SetButtonText(string directory, string label = "") {
 		GameObject go = transform.Find(directory).gameObject;
 		if (go.GetComponent<TextButton>() == null) {
-			go.gameObject.AddComponent<TextButton>();
+			go.AddComponent<TextButton>();
 		}
 		go.GetComponent<TextButton>().SetText(label);
 	}

@@ -27,7 +27,7 @@ public class TextCrawl : SpriteComponent
 	{
 		SetUp();
 		SetUpUIAnimators();
-		LoadSprites("Images/" + "TextCrawls");
+		LoadSprites("Images/TextCrawls");
 	}
 	
 	private void SetUp()

@@ -94,7 +94,7 @@ namespace UnityEngine.UI
         public float maxValue { get => _max; set { if (_max == value) return; _max = value; Set(_value); } }
         public virtual float value { get => _value; set => Set(value); }
 
-        float Clamp(float v) { v = Mathf.Clamp(v, _min, _max); return v; }
+        float Clamp(float v) => Mathf.Clamp(v, _min, _max);
 
         // As Unity: a value that changes after clamping invokes onValueChanged with the new value.
         protected virtual void Set(float input, bool sendCallback = true)

@@ -81,8 +81,8 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {
-            if (string.IsNullOrEmpty(path) && path != "") return null;
-            path = (path ?? "").Replace('\\', '/').TrimStart('/');
+            if (path == null) return null;
+            path = path.Replace('\\', '/').TrimStart('/');
             if (typeof(Component).IsAssignableFrom(type)) return (Load(path, typeof(GameObject)) as GameObject)?.GetComponent(type);
             string key = path + "|" + type.Name;
             if (Engine.resources.TryGetValue(key, out Object cached) && !cached.destroyed) return cached;
