@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// The rules the jobs rest on, through the game's own classes over its own data (Game scene joins the managers).
+// The rules the game rests on, through its own classes over its own data (Game scene joins the managers).
 public class RuleTests
 {
     static Dictionary<string, AreaData> areas;
